@@ -1,7 +1,7 @@
 using UnityEngine;
 
 /// <summary>
-/// While the undo system is stopped, an arrow pulls overlapping shapes, other arrows and line ends
+/// While the undo system is idle, an arrow pulls overlapping shapes, other arrows and line ends
 /// on the same floor to its own position.
 /// </summary>
 public class Arrow : MonoBehaviour
@@ -66,8 +66,8 @@ public class Arrow : MonoBehaviour
     private void OnTriggerStay2D(Collider2D other)
     {
         // OnTriggerStay2D fires on each physics step while overlapping, so these assignments
-        // repeat for as long as the overlap and the Stop state last.
-        if (UndoSysytem.Instance.GetState() == State.Stop)
+        // repeat for as long as the overlap and the Idle state last.
+        if (UndoSysytem.Instance.GetState() == UndoSysytem.UndoState.Idle)
         {
             // Handles only the Up/Down/Left/Right tags; the ArrowD, Start and End tags are handled
             // below.

@@ -148,7 +148,7 @@ public class AudioManager : MonoBehaviour {
 	}
 
 	//Plays a sound
-	public void PlaySoundEfx(AudioClip clip, float volume){
+	public void PlaySoundEfx(AudioClip clip, float volume = 1f){
 		// PlayOneShot lets effects overlap on one source; volume scales this shot only.
 		soundEfx.PlayOneShot (clip, volume);
 	}

@@ -100,7 +100,7 @@ public class Dot : MonoBehaviour {
     /// </summary>
     private void OnTriggerStay2D(Collider2D other)
     {
-        if (UndoSysytem.Instance.GetState() == UndoSysytem.UndoState.Nothing && !ShapeManager._instance.isJoined)
+        if (UndoSysytem.Instance.GetState() == UndoSysytem.UndoState.Idle && !ShapeManager._instance.isJoined)
         {
             #region For Mummies
             if (other.CompareTag("Mummy"))

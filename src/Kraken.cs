@@ -193,7 +193,7 @@ public class Kraken : Enemy
 
         // Mummy contact only counts once undo has finished, so replayed moves don't kill the
         // kraken.
-        if (other.CompareTag("Mummy") && isMummyDestroyed == false && UndoSysytem.Instance.GetState() == UndoSysytem.UndoState.UndoFinish && GetState() == EnemyState.Attack)
+        if (other.CompareTag("Mummy") && isMummyDestroyed == false && UndoSysytem.Instance.GetState() == UndoSysytem.UndoState.Idle && GetState() == EnemyState.Attack)
         {
             isMummyDestroyed = true;
             isKraken = true;

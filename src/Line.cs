@@ -117,7 +117,7 @@ public class Line : MonoBehaviour
     {
         // Links are only shared once undo has finished, so partial undo states don't leave stale
         // connections.
-        if (UndoSysytem.Instance.GetState() == UndoSysytem.UndoState.UndoFinish)
+        if (UndoSysytem.Instance.GetState() == UndoSysytem.UndoState.Idle)
         {
             if (other.CompareTag("Start"))
             {

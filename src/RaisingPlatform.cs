@@ -19,8 +19,9 @@ public class RaisingPlatform : Platform {
 
     #region Monobehavior
 
-    void Start()
+    public override void Start()
     {
+        base.Start();
         // Only clones of this exact prefab name look for a Dot on child index 1.
         if (gameObject.name == "RaisingPlatform(Clone)")
         {

@@ -473,7 +473,7 @@ public class Shapes : MonoBehaviour
     {
         // Line and arrow checks pause during undo so replayed motion does not change sides or
         // targets.
-        if (UndoSysytem.Instance.GetState() == UndoSysytem.UndoState.NotUndo)
+        if (UndoSysytem.Instance.GetState() == UndoSysytem.UndoState.Idle)
         {
             //CHECK FOR SIDES
             CheckLine(other.gameObject);

@@ -122,8 +122,8 @@ public class Zombie : Enemy
 		}
 		if (other.CompareTag("Mummy"))
 		{
-			// Mummies are killed only while the undo system reports State.None.
-			if (UndoSysytem.Instance.GetState() == UndoSysytem.State.None)
+			// Mummies are killed only while the undo system reports Idle.
+			if (UndoSysytem.Instance.GetState() == UndoSysytem.UndoState.Idle)
 				StartCoroutine(KillMummy(other.gameObject));
 		}
 	}

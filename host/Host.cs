@@ -1,0 +1,154 @@
+using System;
+using System.Collections.Generic;
+using System.Globalization;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using UnityEngine;
+using UnityEngine.UI;
+
+/// <summary>
+/// Does the engine's part of starting the game: registers the scenes and prefabs, starts the first scene,
+/// steps frames, and runs typed commands, reporting what a player would see change.
+/// </summary>
+public class Host
+{
+    public const string FirstScene = "Logo";
+    readonly StringWriter output = new StringWriter();
+    Dictionary<GameObject, string> seen = new Dictionary<GameObject, string>();
+    string scene = "";
+
+    /// <summary>Starts the game afresh; progress is kept in the files under <paramref name="dataFolder"/>.</summary>
+    public Host(string dataFolder = null)
+    {
+        if (dataFolder != null)
+        {
+            Directory.CreateDirectory(dataFolder);
+            PlayerPrefs.path = Path.Combine(dataFolder, "PlayerPrefs.txt");
+            VoxelBusters.NativePlugins.CloudServices.path = Path.Combine(dataFolder, "Cloud.txt");
+        }
+        PlayerPrefs.Reload();
+        Engine.Reset();
+        Scenes.Register();
+        Prefabs.Register();
+        Console.SetOut(output);
+        Engine.LoadScene(FirstScene);
+        Engine.Step();
+    }
+
+    /// <summary>Runs one command and returns what changed, one line each.</summary>
+    public string Run(string line)
+    {
+        var words = line.Trim().Split(' ', StringSplitOptions.RemoveEmptyEntries);
+        if (words.Length == 0 || words[0].StartsWith("#")) return "";
+        try
+        {
+            switch (words[0])
+            {
+                case "wait": Engine.Run(Number(words[1])); break;
+                case "call": Call(words[1], words.Skip(2).ToArray()); Engine.Step(); break;
+                case "swipe": Swipe(Number(words[1]), Number(words[2]), Number(words[3])); break;
+                case "show": Print(Show(words[1])); break;
+                case "toggle":
+                    var toggle = Engine.Objects.First(g => g.name == words[1]).GetComponent<Toggle>();
+                    toggle.isOn = !toggle.isOn;
+                    Call(words[2]);
+                    Engine.Step();
+                    break;
+                case "prefs": foreach (var p in PlayerPrefs.Snapshot()) Print(p.Key + " = " + p.Value); break;
+                case "clock": UnbiasedTime.offset += TimeSpan.FromMinutes(Number(words[1].TrimStart('+'))); Engine.Step(); break;
+                case "cloud": VoxelBusters.NativePlugins.CloudServices.ChangeFromAnotherDevice(words[1], string.Join(" ", words.Skip(2))); Engine.Step(); break;
+                case "key":
+                    var key = (KeyCode)Enum.Parse(typeof(KeyCode), words[1], true);
+                    Input.SetKey(key, true);
+                    Engine.Run(Number(words[2]));
+                    Input.SetKey(key, false);
+                    break;
+                default: Print("unknown command: " + words[0]); break;
+            }
+        }
+        catch (Exception e) { Print("error: " + (e.InnerException ?? e).Message); }
+        return Changes();
+    }
+
+    static float Number(string s) { return float.Parse(s, CultureInfo.InvariantCulture); }
+    void Print(string s) { output.WriteLine(s); }
+
+    /// <summary>Finds the component in the running scene and calls its public method, as a button's onClick does.</summary>
+    public void Call(string target, params string[] args)
+    {
+        var parts = target.Split('.');
+        var component = Engine.Objects.SelectMany(g => g.GetComponents<MonoBehaviour>())
+            .OrderBy(c => c.gameObject.activeInHierarchy ? 0 : 1)
+            .FirstOrDefault(c => c.GetType().Name == parts[0]);
+        if (component == null) throw new ArgumentException("no " + parts[0] + " in scene " + scene);
+        var method = component.GetType().GetMethods(BindingFlags.Public | BindingFlags.Instance)
+            .First(m => m.Name == parts[1] && m.GetParameters().Length == args.Length);
+        var values = method.GetParameters().Select((p, i) => p.ParameterType.IsEnum
+            ? Enum.Parse(p.ParameterType, args[i]) : Convert.ChangeType(args[i], p.ParameterType, CultureInfo.InvariantCulture)).ToArray();
+        method.Invoke(component, values);
+    }
+
+    /// <summary>Presses at a world point and drags a short way toward the angle (degrees, counter-clockwise from +x).</summary>
+    void Swipe(float x, float y, float angle)
+    {
+        var camera = Camera.main;
+        Vector2 start = camera.WorldToScreenPoint(new Vector3(x, y, 0));
+        var step = new Vector2((float)Math.Cos(angle * Math.PI / 180), (float)Math.Sin(angle * Math.PI / 180)) * 40f;
+        Input.SetTouches(new Touch { position = start, phase = TouchPhase.Began });
+        Engine.Step();
+        for (int i = 1; i <= 4; i++)
+        {
+            Input.SetTouches(new Touch { position = start + step * i, deltaPosition = step, phase = TouchPhase.Moved });
+            Engine.Step();
+        }
+        Input.SetTouches(new Touch { position = start + step * 4, phase = TouchPhase.Ended });
+        Engine.Step();
+        Engine.Run(2f);
+    }
+
+    static string Show(string name)
+    {
+        var go = Engine.Objects.FirstOrDefault(g => g.name == name);
+        if (go == null) return name + ": not in scene";
+        return name + ": " + (go.activeInHierarchy ? "active" : "inactive") + State(go);
+    }
+
+    static string State(GameObject go)
+    {
+        string s = "";
+        if (go.GetComponents<Text>().FirstOrDefault() is Text t) s += " text '" + t.text + "'";
+        if (go.GetComponents<Selectable>().FirstOrDefault() is Selectable b) s += b.interactable ? " interactable" : " not interactable";
+        if (go.GetComponents<Toggle>().FirstOrDefault() is Toggle o) s += o.isOn ? " on" : " off";
+        if (go.GetComponents<Image>().FirstOrDefault() is Image i) s += " fill " + i.fillAmount.ToString("0.##", CultureInfo.InvariantCulture) + " colour " + i.color;
+        return s;
+    }
+
+    static string Look(GameObject go)
+    {
+        var t = go.GetComponents<Text>().FirstOrDefault();
+        return (go.activeInHierarchy ? "shown" : "hidden") + "|" + (t != null ? t.text : "");
+    }
+
+    /// <summary>What a player would see change since the last call: the scene, panels shown or hidden, texts.</summary>
+    public string Changes()
+    {
+        var now = new Dictionary<GameObject, string>();
+        foreach (var go in Engine.Objects.Where(g => !g.name.Contains("/"))) now[go] = Look(go);
+        string active = UnityEngine.SceneManagement.SceneManager.GetActiveScene().name;
+        if (active != scene) { scene = active; Print("scene " + scene); }
+        foreach (var pair in now)
+        {
+            if (!seen.TryGetValue(pair.Key, out var before)) before = (Scenes.ShownAtFirst(pair.Key) ? "shown" : "hidden") + "|";
+            var was = before?.Split('|');
+            var look = pair.Value.Split('|');
+            if (was == null ? look[0] == "shown" && look[1] != "" : was[1] != look[1]) Print("  " + pair.Key.name + ": '" + look[1] + "'");
+            else if (was != null && was[0] != look[0]) Print("  " + look[0] + " " + pair.Key.name);
+        }
+        seen = now;
+        Scenes.Initial.Clear();
+        var text = output.ToString();
+        output.GetStringBuilder().Clear();
+        return text;
+    }
+}
