@@ -46,9 +46,18 @@ public class Host
             switch (words[0])
             {
                 case "wait": Engine.Run(Number(words[1])); break;
-                case "call": Call(words[1], words.Skip(2).ToArray()); Engine.Step(); break;
+                case "call":
+                    // Targets separated by ';' are one button's listeners, called in the same frame.
+                    foreach (var listener in string.Join(" ", words.Skip(1)).Split(';'))
+                    {
+                        var w = listener.Split(' ', StringSplitOptions.RemoveEmptyEntries);
+                        Call(w[0], w.Skip(1).ToArray());
+                    }
+                    Engine.Step();
+                    break;
                 case "swipe": Swipe(Number(words[1]), Number(words[2]), Number(words[3])); break;
                 case "show": Print(Show(words[1])); break;
+                case "scene": Engine.LoadScene(words[1]); Engine.Step(); break;
                 case "toggle":
                     var toggle = Engine.Objects.First(g => g.name == words[1]).GetComponent<Toggle>();
                     toggle.isOn = !toggle.isOn;
@@ -109,9 +118,9 @@ public class Host
 
     static string Show(string name)
     {
-        var go = Engine.Objects.FirstOrDefault(g => g.name == name);
-        if (go == null) return name + ": not in scene";
-        return name + ": " + (go.activeInHierarchy ? "active" : "inactive") + State(go);
+        var all = Engine.Objects.Where(g => g.name == name).ToList();
+        if (all.Count == 0) return name + ": not in scene";
+        return string.Join("\n", all.Select(go => name + ": " + (go.activeInHierarchy ? "active" : "inactive") + State(go)));
     }
 
     static string State(GameObject go)
@@ -121,6 +130,10 @@ public class Host
         if (go.GetComponents<Selectable>().FirstOrDefault() is Selectable b) s += b.interactable ? " interactable" : " not interactable";
         if (go.GetComponents<Toggle>().FirstOrDefault() is Toggle o) s += o.isOn ? " on" : " off";
         if (go.GetComponents<Image>().FirstOrDefault() is Image i) s += " fill " + i.fillAmount.ToString("0.##", CultureInfo.InvariantCulture) + " colour " + i.color;
+        foreach (var a in go.GetComponents<AudioSource>()) s += " playing " + (a.isPlaying ? a.clip?.name : "nothing") + (a.mute ? " muted" : " volume " + a.volume);
+        if (go.GetComponents<Rigidbody>().FirstOrDefault() is Rigidbody r) s += " spin " + r.angularVelocity;
+        // A level's pieces (prefab clones) also tell where they stand.
+        if (go.name.EndsWith("(Clone)")) s += " at " + (Vector2)go.transform.position;
         return s;
     }
 

@@ -25,6 +25,8 @@ public static class Scenes
     static readonly HashSet<string> shown = new HashSet<string>
     {
         "TitleScreen.menu", "TitleScreen.removeAds", "LevelSelection.Levels", "LevelSelection.Worlds",
+        "GamePlay.gamePlayScreen", "GamePlay.board", "GamePlay.powerUpButtons", "GamePlay.MovesBadge", "GamePlay.TimeBadge",
+        "GamePlay.stickerBadge", "GamePlay.retry",
     };
 
     /// <summary>How each placeholder looked when its scene was built, before the scripts ran.</summary>
@@ -43,8 +45,9 @@ public static class Scenes
         Engine.RegisterScene(Host.FirstScene, () =>
         {
             Make("Managers", typeof(MainManager), typeof(LevelManager), typeof(GameManager), typeof(PlayerManager),
-                typeof(AudioManager), typeof(StoryManager), typeof(HintController), typeof(AdManager), typeof(NotificationManager),
+                typeof(StoryManager), typeof(HintController), typeof(AdManager), typeof(NotificationManager),
                 typeof(SocialManager), typeof(ICloudHandler), typeof(GameData));
+            Make<AudioManager>();
             Camera();
             Make<TitleScreen>(t => { t.currentIntro = TitleScreen.IntroState.Logo; t.logo = true; });
         });
@@ -77,6 +80,7 @@ public static class Scenes
             Make<RewardTimeManager>();
             Make<RealTimeCounter>();
         });
+        Engine.RegisterScene("Wheel", () => Make<ExampleWheelController>(w => { w.gameObject.AddComponent<Rigidbody>(); w.acceleration = 1f; }));
     }
 
     static void Camera()
@@ -135,7 +139,11 @@ public static class Scenes
     static object Placeholder(Type t, string name, Component owner)
     {
         if (!typeof(Component).IsAssignableFrom(t) && t != typeof(GameObject))
-            return Activator.CreateInstance(t);
+        {
+            var asset = (UnityEngine.Object)Activator.CreateInstance(t);
+            asset.name = name;
+            return asset;
+        }
         var go = Engine.Placeholder(name);
         go.transform.SetParent(owner.transform, false);
         go.SetActive(t != typeof(GameObject) || shown.Contains(name.Split('[')[0]));

@@ -72,8 +72,18 @@ public class InputManager : MonoBehaviour
         Collider2D hit = Physics2D.OverlapPoint(firstPosition);
         pressed = hit != null ? hit.gameObject : null;
         swiped = false;
-        if (pressed != null)
-            OnClick?.Invoke(pressed);
+        if (pressed == null)
+            return;
+        OnClick?.Invoke(pressed);
+
+        // In wrath mode a press on a lit enemy, its highlight named after the enemy, strikes it
+        // once; the mode and enemyStriked are cleared when the turn ends.
+        string name = pressed.name;
+        if (Wrath.Instance.WRATHMODE && !Wrath.Instance.enemyStriked && (name == "Fire1" || name == "Mummy" || name == "Zombie" || name == "Kraken"))
+        {
+            Wrath.Instance.enemyStriked = true;
+            Wrath.Instance.WrathStrike(pressed, name);
+        }
     }
 
     /// <summary>

@@ -27,11 +27,16 @@ public class MovesManager : MonoBehaviour
         movesMade = 0;
     }
 
+    /// <summary>
+    /// The power-up buttons follow the moves made: undo needs one, and level 5's undo gesture waits
+    /// for the first.
+    /// </summary>
     public void DecreaseMove()
     {
         movesMade++;
         totalMoves--;
         GamePlay._instance.CheckPowerUpAnim(totalMoves, movesMade);
+        GamePlay._instance.CheckPowerUpButtons();
     }
 
     /// <summary>

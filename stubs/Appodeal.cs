@@ -37,6 +37,9 @@ namespace AppodealAds.Unity.Api
         private static IRewardedVideoAdListener rewardedVideoListener;
         private static IInterstitialAdListener interstitialListener;
 
+        // Only a test sets this: it runs while an ad is on screen, between the shown and closed callbacks.
+        public static Action WhileShownInTest;
+
         public static void disableLocationPermissionCheck()
         {
         }
@@ -64,6 +67,7 @@ namespace AppodealAds.Unity.Api
                 if (rewardedVideoListener != null)
                 {
                     rewardedVideoListener.onRewardedVideoShown();
+                    WhileShownInTest?.Invoke();
                     rewardedVideoListener.onRewardedVideoFinished(1, "reward");
                     rewardedVideoListener.onRewardedVideoClosed(true);
                 }
@@ -75,6 +79,7 @@ namespace AppodealAds.Unity.Api
                 if (interstitialListener != null)
                 {
                     interstitialListener.onInterstitialShown();
+                    WhileShownInTest?.Invoke();
                     interstitialListener.onInterstitialClosed();
                 }
                 return true;

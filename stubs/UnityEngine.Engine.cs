@@ -159,7 +159,11 @@ namespace UnityEngine
             string name = pendingScene;
             pendingScene = null;
             if (!scenes.TryGetValue(name, out var build)) { Debug.LogError("Scene '" + name + "' couldn't be loaded"); return; }
-            foreach (var go in objects.Where(g => !g.destroyed && g.transform.parent == null && !g.kept).ToList()) DestroyNow(go);
+            var unloaded = objects.Where(g => !g.destroyed && g.transform.parent == null && !g.kept).ToList();
+            // Unity disables the whole scene before it destroys any of it, so OnDisable still finds the managers.
+            foreach (var go in unloaded) if (go.activeInHierarchy) ActiveChanged(go, false);
+            foreach (var go in unloaded) go.activeSelfValue = false;
+            foreach (var go in unloaded) DestroyNow(go);
             objects.RemoveAll(g => g.destroyed);
             activeScene = name;
             Build(build);

@@ -1,6 +1,6 @@
 // Stand-in for Unity's input, camera and 2D physics: touches, mouse and keys fed by the host; an orthographic
-// Camera mapping screen to world; BoxCollider2D/CircleCollider2D and a plain overlap pass that sends the
-// OnTriggerEnter2D/Stay2D/Exit2D messages; Handheld.Vibrate recorded.
+// Camera mapping screen to world; BoxCollider2D/CircleCollider2D (with Rigidbody2D compound bodies) and a
+// plain overlap pass that sends the OnTriggerEnter2D/Stay2D/Exit2D messages; Handheld.Vibrate recorded.
 using System.Collections.Generic;
 using System.Linq;
 
@@ -70,10 +70,26 @@ namespace UnityEngine
         }
     }
 
+    // A body makes the colliders on its object and its children one compound collider: their trigger
+    // messages also go to the body's object, and they never touch each other.
+    public class Rigidbody2D : Component
+    {
+        public bool isKinematic;
+    }
+
     public class Collider2D : Behaviour
     {
         public bool isTrigger;
         public Vector2 offset;
+        public Rigidbody2D attachedRigidbody
+        {
+            get
+            {
+                for (var t = transform; t != null; t = t.parent)
+                    if (t.gameObject.GetComponents<Rigidbody2D>().FirstOrDefault() is Rigidbody2D body) return body;
+                return null;
+            }
+        }
         internal Vector2 center { get { return transform.TransformPoint(offset); } }
         internal Vector2 scale { get { var s = transform.lossyScale; return new Vector2(System.Math.Abs(s.x), System.Math.Abs(s.y)); } }
         internal virtual Vector2 halfExtents { get { return Vector2.zero; } }
@@ -129,7 +145,8 @@ namespace UnityEngine
                 for (int j = i + 1; j < all.Length; j++)
                 {
                     var a = all[i]; var b = all[j];
-                    if ((a.isTrigger || b.isTrigger) && a.gameObject != b.gameObject && a.Overlaps(b)) now.Add((a, b));
+                    if ((a.isTrigger || b.isTrigger) && a.gameObject != b.gameObject && a.Overlaps(b)
+                        && (a.attachedRigidbody == null || a.attachedRigidbody != b.attachedRigidbody)) now.Add((a, b));
                 }
             foreach (var pair in now) Send(pair, touching.Contains(pair) ? "OnTriggerStay2D" : "OnTriggerEnter2D");
             foreach (var pair in touching.Where(p => !now.Contains(p)).ToList()) Send(pair, "OnTriggerExit2D");
@@ -145,6 +162,9 @@ namespace UnityEngine
         {
             if (!self || !other) return;
             foreach (var b in self.gameObject.GetComponents<MonoBehaviour>()) Engine.Send(b, message, other);
+            var body = self.attachedRigidbody;
+            if (body != null && body.gameObject != self.gameObject)
+                foreach (var b in body.gameObject.GetComponents<MonoBehaviour>()) Engine.Send(b, message, other);
         }
     }
 }

@@ -1,6 +1,7 @@
 // Stand-in for the VoxelBusters native plugins (NPBinding): cloud key-value store kept in a local file,
 // local notifications kept in a list, badge number and review requests recorded, game services with a
 // local player, and billing that answers every purchase unpaid (only a test's own call makes it pay).
+// Notifications, achievements, reviews and purchases are printed as they happen.
 using System;
 using System.Collections.Generic;
 using System.Globalization;
@@ -215,17 +216,20 @@ namespace VoxelBusters.NativePlugins
         public string ScheduleLocalNotification(CrossPlatformNotification _notification)
         {
             ScheduledNotifications.Add(_notification);
+            Console.WriteLine("notification: " + _notification.GetNotificationID() + " '" + _notification.AlertBody + "' at " + _notification.FireDate.ToString("yyyy-MM-dd HH:mm:ss", CultureInfo.InvariantCulture));
             return _notification.GetNotificationID();
         }
 
         public void CancelLocalNotification(string _notificationID)
         {
             ScheduledNotifications.RemoveAll(n => n.GetNotificationID() == _notificationID);
+            Console.WriteLine("notification: " + _notificationID + " cancelled");
         }
 
         public void CancelAllLocalNotification()
         {
             ScheduledNotifications.Clear();
+            Console.WriteLine("notification: all cancelled");
         }
     }
 
@@ -311,6 +315,7 @@ namespace VoxelBusters.NativePlugins
         public void ShowAchievementsUI(GameServiceViewClosed _onCompletion)
         {
             AchievementsUIShown++;
+            Console.WriteLine("achievements: shown");
             if (_onCompletion != null)
             {
                 _onCompletion(null);
@@ -335,6 +340,7 @@ namespace VoxelBusters.NativePlugins
                 return;
             }
             AchievementProgress[_achievementID] = _percentageCompleted;
+            Console.WriteLine("achievement: " + _achievementID + " " + _percentageCompleted.ToString(CultureInfo.InvariantCulture) + "%");
             if (_onCompletion != null)
             {
                 _onCompletion(true, null);
@@ -453,6 +459,7 @@ namespace VoxelBusters.NativePlugins
         // Nothing was ever bought, so a restore finds nothing.
         public void RestorePurchases()
         {
+            Console.WriteLine("purchase: restore found nothing");
             if (DidFinishRestoringPurchasesEvent != null)
             {
                 DidFinishRestoringPurchasesEvent(new BillingTransaction[0], null);
