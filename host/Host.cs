@@ -92,7 +92,7 @@ public class Host
             .FirstOrDefault(c => c.GetType().Name == parts[0]);
         if (component == null) throw new ArgumentException("no " + parts[0] + " in scene " + scene);
         var method = component.GetType().GetMethods(BindingFlags.Public | BindingFlags.Instance)
-            .First(m => m.Name == parts[1] && m.GetParameters().Length == args.Length);
+            .First(m => m.Name == parts[1] && !m.IsSpecialName && m.GetParameters().Length == args.Length);
         var values = method.GetParameters().Select((p, i) => p.ParameterType.IsEnum
             ? Enum.Parse(p.ParameterType, args[i]) : Convert.ChangeType(args[i], p.ParameterType, CultureInfo.InvariantCulture)).ToArray();
         method.Invoke(component, values);

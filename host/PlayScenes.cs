@@ -57,7 +57,7 @@ public static class PlayScenes
         play.Win.transform.SetParent(play.GameOverScreen.transform, false);
         Scenes.Make<GridManager>();
         // Unity gives a serialized string field an empty string, which SetHintMoves compares with.
-        Scenes.Make<ShapeManager>(s => { s.directionMoved = ""; s.currentDirection = ""; });
+        Scenes.Make<ShapeManager>();
         Scenes.Make<PlatformManager>();
         Scenes.Make<UndoSysytem>();
         if (!tutorial)

@@ -117,6 +117,8 @@ public static class Scenes
             {
                 if (!f.IsPublic && f.GetCustomAttribute<SerializeField>() == null) continue;
                 string name = type.Name + "." + f.Name;
+                // Unity's serializer gives a string field an empty string, never null.
+                if (f.FieldType == typeof(string) && f.GetValue(c) == null) f.SetValue(c, "");
                 if (f.FieldType.IsArray)
                 {
                     var element = f.FieldType.GetElementType();

@@ -238,7 +238,9 @@ public class ServiceTests : IDisposable
         PlayerManager.Instance.retryCount = 3;
         Assert.Contains("ad: interstitial", host.Run("call AdManager.OnRetryEnd"));
 
-        PlayerManager.Instance.RemoveAds = 1;
+        VoxelBusters.NativePlugins.Billing.PayNextPurchaseInTest();
+        Run("call WorldUI.Back", "call TitleScreen.RemoveAds");
+        Assert.Equal(1, PlayerManager.Instance.RemoveAds);
         PlayerManager.Instance.gameTurn = 5;
         PlayerManager.Instance.retryCount = 3;
         Assert.DoesNotContain("ad:", Run("call AdManager.OnGameEnd", "call AdManager.OnRetryEnd"));
