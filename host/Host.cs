@@ -15,7 +15,7 @@ public class Host
 {
     public const string FirstScene = "Logo";
     readonly StringWriter output = new StringWriter();
-    Dictionary<GameObject, string> seen = new Dictionary<GameObject, string>();
+    Dictionary<GameObject, (bool shown, string text)> seen = new Dictionary<GameObject, (bool, string)>();
     string scene = "";
 
     /// <summary>Starts the game afresh; progress is kept in the files under <paramref name="dataFolder"/>.</summary>
@@ -25,7 +25,6 @@ public class Host
         {
             Directory.CreateDirectory(dataFolder);
             PlayerPrefs.path = Path.Combine(dataFolder, "PlayerPrefs.txt");
-            VoxelBusters.NativePlugins.CloudServices.path = Path.Combine(dataFolder, "Cloud.txt");
         }
         PlayerPrefs.Reload();
         Engine.Reset();
@@ -137,26 +136,25 @@ public class Host
         return s;
     }
 
-    static string Look(GameObject go)
+    static (bool shown, string text) Look(GameObject go)
     {
         var t = go.GetComponents<Text>().FirstOrDefault();
-        return (go.activeInHierarchy ? "shown" : "hidden") + "|" + (t != null ? t.text : "");
+        return (go.activeInHierarchy, t != null ? t.text : "");
     }
 
     /// <summary>What a player would see change since the last call: the scene, panels shown or hidden, texts.</summary>
     public string Changes()
     {
-        var now = new Dictionary<GameObject, string>();
+        var now = new Dictionary<GameObject, (bool shown, string text)>();
         foreach (var go in Engine.Objects.Where(g => !g.name.Contains("/"))) now[go] = Look(go);
         string active = UnityEngine.SceneManagement.SceneManager.GetActiveScene().name;
         if (active != scene) { scene = active; Print("scene " + scene); }
         foreach (var pair in now)
         {
-            if (!seen.TryGetValue(pair.Key, out var before)) before = (Scenes.ShownAtFirst(pair.Key) ? "shown" : "hidden") + "|";
-            var was = before?.Split('|');
-            var look = pair.Value.Split('|');
-            if (was == null ? look[0] == "shown" && look[1] != "" : was[1] != look[1]) Print("  " + pair.Key.name + ": '" + look[1] + "'");
-            else if (was != null && was[0] != look[0]) Print("  " + look[0] + " " + pair.Key.name);
+            if (!seen.TryGetValue(pair.Key, out var was)) was = (Scenes.ShownAtFirst(pair.Key), "");
+            var look = pair.Value;
+            if (was.text != look.text) Print("  " + pair.Key.name + ": '" + look.text + "'");
+            else if (was.shown != look.shown) Print("  " + (look.shown ? "shown " : "hidden ") + pair.Key.name);
         }
         seen = now;
         Scenes.Initial.Clear();

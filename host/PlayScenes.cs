@@ -43,9 +43,7 @@ public static class PlayScenes
     /// </summary>
     static void Build(bool tutorial)
     {
-        var camera = new GameObject("Main Camera") { tag = "MainCamera" };
-        camera.transform.position = new Vector3(0, 0, -10);
-        camera.AddComponent<Camera>();
+        var camera = Scenes.Camera();
         camera.AddComponent<PostProcessingBehaviour>().profile = new PostProcessingProfile();
         camera.AddComponent<PostProcessingController>();
         camera.AddComponent<GameplayCamera>();
@@ -56,7 +54,6 @@ public static class PlayScenes
         // The reward panel sits in the game-over canvas, whose Animator GameOver finds from it.
         play.Win.transform.SetParent(play.GameOverScreen.transform, false);
         Scenes.Make<GridManager>();
-        // Unity gives a serialized string field an empty string, which SetHintMoves compares with.
         Scenes.Make<ShapeManager>();
         Scenes.Make<PlatformManager>();
         Scenes.Make<UndoSysytem>();

@@ -83,11 +83,13 @@ public static class Scenes
         Engine.RegisterScene("Wheel", () => Make<ExampleWheelController>(w => { w.gameObject.AddComponent<Rigidbody>(); w.acceleration = 1f; }));
     }
 
-    static void Camera()
+    /// <summary>The scene's "Main Camera", tagged as Camera.main finds it.</summary>
+    public static GameObject Camera()
     {
         var go = new GameObject("Main Camera") { tag = "MainCamera" };
         go.AddComponent<Camera>();
         go.transform.position = new Vector3(0, 0, -10);
+        return go;
     }
 
     /// <summary>One scene object holding the given components, each filled in with placeholders.</summary>

@@ -115,22 +115,28 @@ namespace UnityEngine
         public static string path = Path.Combine(AppContext.BaseDirectory, "PlayerPrefs.txt");
         static Dictionary<string, string> values;
 
-        static Dictionary<string, string> All()
-        {
-            if (values != null) return values;
-            values = new Dictionary<string, string>();
-            if (File.Exists(path))
-                foreach (var line in File.ReadAllLines(path))
-                {
-                    int tab = line.IndexOf('\t');
-                    if (tab > 0) values[Uri.UnescapeDataString(line.Substring(0, tab))] = Uri.UnescapeDataString(line.Substring(tab + 1));
-                }
-            return values;
-        }
+        static Dictionary<string, string> All() { return values ?? (values = ReadFile(path)); }
         static void Set(string key, string value)
         {
             All()[key] = value;
-            File.WriteAllLines(path, values.Select(p => Uri.EscapeDataString(p.Key) + "\t" + Uri.EscapeDataString(p.Value)));
+            WriteFile(path, values);
+        }
+
+        // The file's form, one escaped key and value a line; the cloud store's stand-in keeps its file so too.
+        internal static Dictionary<string, string> ReadFile(string file)
+        {
+            var read = new Dictionary<string, string>();
+            if (File.Exists(file))
+                foreach (var line in File.ReadAllLines(file))
+                {
+                    int tab = line.IndexOf('\t');
+                    if (tab > 0) read[Uri.UnescapeDataString(line.Substring(0, tab))] = Uri.UnescapeDataString(line.Substring(tab + 1));
+                }
+            return read;
+        }
+        internal static void WriteFile(string file, Dictionary<string, string> all)
+        {
+            File.WriteAllLines(file, all.Select(p => Uri.EscapeDataString(p.Key) + "\t" + Uri.EscapeDataString(p.Value)));
         }
         // Reads the file again (a new start of the player).
         public static void Reload() { values = null; }

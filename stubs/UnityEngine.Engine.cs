@@ -22,7 +22,6 @@ namespace UnityEngine
         internal static string activeScene = "";
         public const float FrameTime = 1f / 60f;
         public static readonly List<string> errors = new List<string>();
-        public static event Action<string> SceneLoaded;
 
         // A blank object standing in for art or layout: it answers every engine component and child asked of it.
         public static GameObject Placeholder(string name) { return new GameObject(name) { placeholder = true }; }
@@ -102,16 +101,13 @@ namespace UnityEngine
             Console.Error.WriteLine(text + "\n" + e.StackTrace);
         }
 
-        static IEnumerable<MonoBehaviour> Behaviours(GameObject go, bool all = true)
+        // The behaviours of the object and of its active children, found before any of them runs.
+        static List<MonoBehaviour> Behaviours(GameObject go, List<MonoBehaviour> list = null)
         {
-            var list = new List<MonoBehaviour>();
-            Collect(go, list);
-            return list;
-        }
-        static void Collect(GameObject go, List<MonoBehaviour> list)
-        {
+            list = list ?? new List<MonoBehaviour>();
             list.AddRange(go.components.OfType<MonoBehaviour>());
-            foreach (var child in go.transform.children.ToList()) if (child.gameObject.activeSelf) Collect(child.gameObject, list);
+            foreach (var child in go.transform.children) if (child.gameObject.activeSelf) Behaviours(child.gameObject, list);
+            return list;
         }
 
         internal static void Wake(Component c)
@@ -142,15 +138,17 @@ namespace UnityEngine
             if (b is MonoBehaviour mb) { if (enabled) Wake(mb); else Send(mb, "OnDisable"); }
         }
 
-        // Builds objects with Awake/OnEnable held back until the builder is done, as a scene load does.
+        // Builds objects with Awake/OnEnable held back until the builder is done, as a scene load does; inside
+        // another build they wait for that one.
         public static void Build(Action build)
         {
             var outer = deferred;
             deferred = new HashSet<GameObject>();
-            var made = new List<GameObject>();
+            List<GameObject> made;
             try { build(); }
             finally { made = objects.Where(deferred.Contains).ToList(); deferred = outer; }
-            foreach (var go in made) if (!go.destroyed && go.activeInHierarchy) foreach (var c in go.components.ToList()) Wake(c);
+            if (outer != null) outer.UnionWith(made);
+            else foreach (var go in made) if (!go.destroyed && go.activeInHierarchy) foreach (var c in go.components.ToList()) Wake(c);
         }
 
         public static void LoadScene(string name) { pendingScene = name; }
@@ -167,7 +165,6 @@ namespace UnityEngine
             objects.RemoveAll(g => g.destroyed);
             activeScene = name;
             Build(build);
-            SceneLoaded?.Invoke(name);
         }
 
         internal static void QueueDestroy(Object obj, float t) { destroyQueue.Add(new KeyValuePair<Object, float>(obj, Time.time + t)); }
@@ -239,21 +236,15 @@ namespace UnityEngine
         {
             var sourceGo = original as GameObject ?? ((Component)original).gameObject;
             var map = new Dictionary<Object, Object>();
-            GameObject copy = null;
-            var outer = deferred;
-            deferred = new HashSet<GameObject>();
-            try
+            Build(() =>
             {
-                copy = CopyTree(sourceGo, map);
+                var copy = CopyTree(sourceGo, map);
                 foreach (var pair in map.ToList()) if (pair.Key is Component from && !(from is Transform)) CopyFields(from, (Component)pair.Value, map);
                 copy.name = sourceGo.name + "(Clone)";
                 if (parent != null) copy.transform.SetParent(parent, false);
                 if (position.HasValue) copy.transform.position = position.Value;
                 if (rotation.HasValue) copy.transform.rotation = rotation.Value;
-            }
-            finally { deferred = outer; }
-            if (outer != null) foreach (var go in map.Values.OfType<GameObject>()) outer.Add(go);
-            else if (copy.activeInHierarchy) ActiveChanged(copy, true);
+            });
             return map[original];
         }
 

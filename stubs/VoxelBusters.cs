@@ -39,37 +39,19 @@ namespace VoxelBusters.NativePlugins
         public static event KeyValueStoreDidInitialise KeyValueStoreDidInitialiseEvent;
         public static event KeyValueStoreDidChangeExternally KeyValueStoreDidChangeExternallyEvent;
 
-        // The store's file; when not set it lies beside PlayerPrefs' file.
-        public static string path;
-
         private static Dictionary<string, string> values;
         private static string loadedPath;
 
-        private static string StorePath
-        {
-            get { return path ?? Path.Combine(Path.GetDirectoryName(PlayerPrefs.path), "CloudStore.txt"); }
-        }
-
+        // The store's file lies beside PlayerPrefs' file, and follows it when the host moves it.
         private static Dictionary<string, string> Values
         {
             get
             {
-                string file = StorePath;
+                string file = Path.Combine(Path.GetDirectoryName(PlayerPrefs.path), "CloudStore.txt");
                 if (values == null || loadedPath != file)
                 {
-                    values = new Dictionary<string, string>();
+                    values = PlayerPrefs.ReadFile(file);
                     loadedPath = file;
-                    if (File.Exists(file))
-                    {
-                        foreach (string line in File.ReadAllLines(file))
-                        {
-                            int tab = line.IndexOf('\t');
-                            if (tab > 0)
-                            {
-                                values[Uri.UnescapeDataString(line.Substring(0, tab))] = Uri.UnescapeDataString(line.Substring(tab + 1));
-                            }
-                        }
-                    }
                 }
                 return values;
             }
@@ -84,7 +66,7 @@ namespace VoxelBusters.NativePlugins
                 return;
             }
             store[_key] = _value;
-            File.WriteAllLines(loadedPath, store.Select(p => Uri.EscapeDataString(p.Key) + "\t" + Uri.EscapeDataString(p.Value)));
+            PlayerPrefs.WriteFile(loadedPath, store);
         }
 
         // A change made on another device: the key gets the value and the store tells its listeners.
