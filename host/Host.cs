@@ -31,6 +31,7 @@ public class Host
         Scenes.Register();
         Prefabs.Register();
         Console.SetOut(output);
+        Engine.Unloading = Report;
         Engine.LoadScene(FirstScene);
         Engine.Step();
     }
@@ -145,6 +146,15 @@ public class Host
     /// <summary>What a player would see change since the last call: the scene, panels shown or hidden, texts.</summary>
     public string Changes()
     {
+        Report();
+        var text = output.ToString();
+        output.GetStringBuilder().Clear();
+        return text;
+    }
+
+    /// <summary>Prints what changed since the last report; also called before each scene load, so a scene passed through is seen.</summary>
+    void Report()
+    {
         var now = new Dictionary<GameObject, (bool shown, string text)>();
         foreach (var go in Engine.Objects.Where(g => !g.name.Contains("/"))) now[go] = Look(go);
         string active = UnityEngine.SceneManagement.SceneManager.GetActiveScene().name;
@@ -158,8 +168,5 @@ public class Host
         }
         seen = now;
         Scenes.Initial.Clear();
-        var text = output.ToString();
-        output.GetStringBuilder().Clear();
-        return text;
     }
 }

@@ -1,14 +1,15 @@
+using System.Linq;
 using UnityEngine;
 using UnityEngine.PostProcessing;
 
 /// <summary>
 /// The scenes that play levels: "GamePlay" (levels 1 to 150, and level 0 once its tutorial is done) and
-/// "Tutorial" (levels -1 and 0, whose boards are scene objects built from the levels file).
+/// "Tutorial" (levels -1, 0 and 25, whose boards are scene objects built from the levels file).
 /// </summary>
 public static class PlayScenes
 {
     /// <summary>
-    /// Hint's inspector data for each shipped level from 1: the grid cell of cube 1 before each move of the
+    /// Hint's inspector data for each of the twelve designs: the grid cell of cube 1 before each move of the
     /// scripted solution, and the moves ("1R" swipes cube 1 right, "2U" cube 2 up).
     /// </summary>
     static readonly string[][] solutions =
@@ -27,9 +28,16 @@ public static class PlayScenes
         new[] { "3,0", "1U,1R" },               // 12 wrath tutorial, fire
     };
 
+    /// <summary>The design a level plays, as the levels file lays them out: 1 to 12 in turn, 115 and 116 the falling platform.</summary>
+    static int Design(int level)
+    {
+        return level == 115 || level == 116 ? 6 : (level - 1) % 12 + 1;
+    }
+
     /// <summary>The tutorial overlays TutorialManager finds by name ("Level" + level) in each scene.</summary>
     static readonly int[] gamePlayOverlays = { 0, 1, 6, 11, 19, 25, 41, 42, 61, 91, 121 };
-    static readonly int[] tutorialOverlays = { -1, 0 };
+    /// <summary>The Tutorial scene's levels, in the order of its boards.</summary>
+    static readonly int[] tutorialOverlays = { -1, 0, 25 };
 
     public static void Register()
     {
@@ -63,10 +71,10 @@ public static class PlayScenes
             {
                 h.hintOrder = new string[150];
                 h.hintDirection = new string[150];
-                for (int i = 0; i < solutions.Length; i++)
+                for (int i = 0; i < 150; i++)
                 {
-                    h.hintOrder[i] = solutions[i][0];
-                    h.hintDirection[i] = solutions[i][1];
+                    h.hintOrder[i] = solutions[Design(i + 1) - 1][0];
+                    h.hintDirection[i] = solutions[Design(i + 1) - 1][1];
                 }
             });
         }
@@ -80,8 +88,8 @@ public static class PlayScenes
         // The level being played is loaded last, so its moves and clock are the ones that count.
         if (tutorial)
         {
-            foreach (int level in LevelManager.instance.currentLevel == 0 ? new[] { -1, 0 } : new[] { 0, -1 })
-                new DeserializedLevelsLoader().generateItems(level, boards.tutorialLevel[level + 1].transform);
+            foreach (int board in Enumerable.Range(0, 3).OrderBy(b => tutorialOverlays[b] == LevelManager.instance.currentLevel))
+                new DeserializedLevelsLoader().generateItems(tutorialOverlays[board], boards.tutorialLevel[board].transform);
         }
     }
 

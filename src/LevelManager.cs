@@ -64,12 +64,13 @@ public class LevelManager : MonoBehaviour
     }
 
     /// <summary>
-    /// Tutorial levels -1 and 0 have their own scene, levels 1 to 150 play in GamePlay, and 151 is
-    /// the ending, which Story plays. Entering play clears the pause left by the last game over.
+    /// Tutorial levels -1 and 0 have their own scene, as has level 25's character tutorial until
+    /// level 25 is won; the other levels up to 150 play in GamePlay, and 151 is the ending, which
+    /// Story plays. Entering play clears the pause left by the last game over.
     /// </summary>
     void LoadLevel()
     {
-        if (currentLevel <= 0)
+        if (currentLevel <= 0 || currentLevel == 25 && PlayerManager.Instance.LevelsUnlocked < 25)
         {
             MainManager.SwitchScene("Tutorial");
         }

@@ -22,6 +22,8 @@ namespace UnityEngine
         internal static string activeScene = "";
         public const float FrameTime = 1f / 60f;
         public static readonly List<string> errors = new List<string>();
+        // Called before a scene load unloads the running scene (the host reports what it showed).
+        public static Action Unloading;
 
         // A blank object standing in for art or layout: it answers every engine component and child asked of it.
         public static GameObject Placeholder(string name) { return new GameObject(name) { placeholder = true }; }
@@ -157,6 +159,7 @@ namespace UnityEngine
             string name = pendingScene;
             pendingScene = null;
             if (!scenes.TryGetValue(name, out var build)) { Debug.LogError("Scene '" + name + "' couldn't be loaded"); return; }
+            Unloading?.Invoke();
             var unloaded = objects.Where(g => !g.destroyed && g.transform.parent == null && !g.kept).ToList();
             // Unity disables the whole scene before it destroys any of it, so OnDisable still finds the managers.
             foreach (var go in unloaded) if (go.activeInHierarchy) ActiveChanged(go, false);
@@ -213,7 +216,7 @@ namespace UnityEngine
                     if (!b.destroyed) Send(b, due.Key);
                 }
                 foreach (var c in b.coroutines.ToList())
-                    if (!b.destroyed && b.gameObject.activeInHierarchy && !c.Advance()) b.coroutines.Remove(c);
+                    if (!b.destroyed && b.gameObject.activeInHierarchy && c.startFrame != Time.frameCount && !c.Advance()) b.coroutines.Remove(c);
             }
             Physics2D.TriggerPass();
             foreach (var d in destroyQueue.Where(d => d.Value <= Time.time).ToList())
@@ -312,8 +315,9 @@ namespace UnityEngine
         public static float unscaledDeltaTime { get; private set; }
         public static float time { get; private set; }
         public static float timeScale { get { return scale; } set { scale = value; } }
-        internal static void Advance(float dt) { unscaledDeltaTime = dt; deltaTime = dt * scale; time += deltaTime; }
-        internal static void Reset() { scale = 1f; time = deltaTime = unscaledDeltaTime = 0f; }
+        internal static int frameCount { get; private set; }
+        internal static void Advance(float dt) { unscaledDeltaTime = dt; deltaTime = dt * scale; time += deltaTime; frameCount++; }
+        internal static void Reset() { scale = 1f; time = deltaTime = unscaledDeltaTime = 0f; frameCount = 0; }
     }
 
     public static class Debug

@@ -249,6 +249,8 @@ namespace UnityEngine
         internal float resumeAt;
         internal Coroutine waitingOn;
         internal bool done;
+        // Started during this frame, it resumes from its first yield in the next one.
+        internal readonly int startFrame = Time.frameCount;
         internal Coroutine(MonoBehaviour owner, IEnumerator routine, string methodName)
         {
             this.owner = owner; this.routine = routine; this.methodName = methodName;

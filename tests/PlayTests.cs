@@ -40,6 +40,7 @@ public class PlayTests
     static IEnumerable<GameObject> All(string name) { return Engine.Objects.Where(g => g.name == name && g.activeInHierarchy); }
     static Vector2 At(string name) { return Find(name).transform.position; }
     static Vector2[] Cubes() { return All("Cube(Clone)").Select(g => (Vector2)g.transform.position).ToArray(); }
+    static string Scene() { return UnityEngine.SceneManagement.SceneManager.GetActiveScene().name; }
     static int Pref(string key) { return PlayerPrefs.GetInt(key); }
     static object Field(object o, string name)
     {
@@ -89,6 +90,42 @@ public class PlayTests
         Run("call GamePlay.Next", "wait 1");
         Assert.Equal(2, LevelManager.instance.currentLevel);
         Assert.Equal(new[] { cell[0], cell[4] }, Cubes());
+        Assert.Empty(Engine.errors);
+    }
+
+    [Fact]
+    public void EveryShippedLevelLoadsInGamePlay_WithAHintScriptForEachMoveItAllows()
+    {
+        Level(1, unlocked: 150);
+        for (int level = 1; level <= 150; level++)
+        {
+            Run("call LevelManager.GenerateLevel " + level, "wait 1.5");
+            Assert.Equal("GamePlay", Scene());
+            var moves = Hint.Instance.hintDirection[level - 1].Split(',');
+            Assert.Equal(MovesManager.Instance.initialMoves, moves.Length);
+            Assert.Contains(cell[int.Parse(Hint.Instance.hintOrder[level - 1].Split(',')[0])], Cubes());
+        }
+        Assert.Empty(Engine.errors);
+    }
+
+    [Fact]
+    public void LevelTwentyFiveOpensWithItsCharacterTutorialUntilWon_AndLevelOneFiftyLeadsToTheEnding()
+    {
+        Level(25, unlocked: 24);
+        Assert.Equal("Tutorial", Scene());
+        Assert.True(Find("Tutorial.tutorialUI[2]").activeSelf);
+        Assert.Contains("scene GamePlay", Run(Swipe(0, 'R'), "wait 2", "call Tutorial.GenerateLevel", "wait 1.5"));
+        Assert.Contains("analytics: WorldI:Pyramid:Level25:Complete", Run(Swipe(0, 'R'), "wait 2"));
+        Run("call LevelManager.GenerateLevel 25", "wait 1.5");
+        Assert.Equal("GamePlay", Scene());
+
+        PlayerManager.Instance.LevelsUnlocked = 149;
+        Run("call LevelManager.GenerateLevel 150", "wait 1.5", Swipe(6, 'U'), Swipe(3, 'R'), "wait 2");
+        Assert.Equal(1, Pref("EndStory"));
+        var ending = Run("call GamePlay.Next", "wait 1");
+        Assert.Contains("scene Story", ending);
+        Assert.Contains("shown Story.StoryEnd", ending);
+        Assert.Contains("scene Level", host.Run("wait 38"));
         Assert.Empty(Engine.errors);
     }
 
