@@ -5,6 +5,7 @@ using System.IO;
 using System.Linq;
 using System.Reflection;
 using UnityEngine;
+using UnityEngine.PostProcessing;
 using UnityEngine.UI;
 
 /// <summary>
@@ -56,7 +57,8 @@ public class Host
                     Engine.Step();
                     break;
                 case "swipe": Swipe(Number(words[1]), Number(words[2]), Number(words[3])); break;
-                case "show": Print(Show(words[1])); break;
+                case "show": Print(Show(string.Join(" ", words.Skip(1)))); break;
+                case "screen": Screen.width = (int)Number(words[1]); Screen.height = (int)Number(words[2]); break;
                 case "scene": Engine.LoadScene(words[1]); Engine.Step(); break;
                 case "toggle":
                     var toggle = Engine.Objects.First(g => g.name == words[1]).GetComponent<Toggle>();
@@ -81,6 +83,7 @@ public class Host
     }
 
     static float Number(string s) { return float.Parse(s, CultureInfo.InvariantCulture); }
+    static string Number(float f) { return f.ToString("0.##", CultureInfo.InvariantCulture); }
     void Print(string s) { output.WriteLine(s); }
 
     /// <summary>Finds the component in the running scene and calls its public method, as a button's onClick does.</summary>
@@ -129,8 +132,15 @@ public class Host
         if (go.GetComponents<Text>().FirstOrDefault() is Text t) s += " text '" + t.text + "'";
         if (go.GetComponents<Selectable>().FirstOrDefault() is Selectable b) s += b.interactable ? " interactable" : " not interactable";
         if (go.GetComponents<Toggle>().FirstOrDefault() is Toggle o) s += o.isOn ? " on" : " off";
-        if (go.GetComponents<Image>().FirstOrDefault() is Image i) s += " fill " + i.fillAmount.ToString("0.##", CultureInfo.InvariantCulture) + " colour " + i.color;
-        foreach (var a in go.GetComponents<AudioSource>()) s += " playing " + (a.isPlaying ? a.clip?.name : "nothing") + (a.mute ? " muted" : " volume " + a.volume);
+        if (go.GetComponents<Image>().FirstOrDefault() is Image i) s += " fill " + Number(i.fillAmount) + " colour " + i.color;
+        foreach (var a in go.GetComponents<AudioSource>())
+            s += " playing " + (a.isPlaying ? a.clip?.name : "nothing") + (a.mute ? " muted" : " volume " + a.volume) + (a.lastShot != null ? " last shot " + a.lastShot.name : "");
+        if (go.GetComponents<Camera>().FirstOrDefault() is Camera c) s += " size " + Number(c.orthographicSize) + " background " + c.backgroundColor;
+        if (go.GetComponents<SpriteRenderer>().FirstOrDefault() is SpriteRenderer sprite) s += " sprite " + sprite.sprite?.name + " colour " + sprite.color;
+        if (go.GetComponents<PostProcessingBehaviour>().FirstOrDefault()?.profile is PostProcessingProfile p)
+            s += " motion blur " + Number(p.motionBlur.settings.frameBlending) + " chromatic aberration " + Number(p.chromaticAberration.settings.intensity)
+                + " bloom " + Number(p.bloom.settings.bloom.intensity);
+        foreach (var parameter in go.GetComponents<Animator>().SelectMany(a => a.parameters).Where(v => v.Value is int)) s += " " + parameter.Key + "=" + parameter.Value;
         if (go.GetComponents<Rigidbody>().FirstOrDefault() is Rigidbody r) s += " spin " + r.angularVelocity;
         // A level's pieces (prefab clones) also tell where they stand.
         if (go.name.EndsWith("(Clone)")) s += " at " + (Vector2)go.transform.position;

@@ -26,7 +26,7 @@ public static class Scenes
     {
         "TitleScreen.menu", "TitleScreen.removeAds", "LevelSelection.Levels", "LevelSelection.Worlds",
         "GamePlay.gamePlayScreen", "GamePlay.board", "GamePlay.powerUpButtons", "GamePlay.MovesBadge", "GamePlay.TimeBadge",
-        "GamePlay.stickerBadge", "GamePlay.retry",
+        "GamePlay.stickerBadge", "GamePlay.retry", "RewardSystem.Cards",
     };
 
     /// <summary>How each placeholder looked when its scene was built, before the scripts ran.</summary>
@@ -68,17 +68,21 @@ public static class Scenes
         Engine.RegisterScene("Level", () =>
         {
             Camera();
+            // WorldUI reads GameManager.isStart in its Start before LevelSelection's clears it.
+            Make<WorldUI>();
             // Every level's button is locked in the scene; the map opens the ones played.
             foreach (var level in Make<LevelSelection>().Levels) level.transform.GetChild(2).GetComponent<UnityEngine.UI.Button>().interactable = false;
-            Make<WorldUI>();
             Make<CameraManager>(c => c.cam = UnityEngine.Camera.main);
             Make<StickerMenu>();
             Make<ShopMenu>();
             Make<LifeSystem>();
             Make<BatteryManager>();
-            Make<RewardSystem>();
+            // The cards sit in the cards panel and show with it.
+            var rewards = Make<RewardSystem>();
+            foreach (var card in rewards.Cards) card.transform.SetParent(rewards.CardsMenu.transform, false);
             Make<RewardTimeManager>();
             Make<RealTimeCounter>();
+            Make<RandomizeAnimation>(r => { r.gameObject.AddComponent<Animator>(); r.maxRange = 3; });
         });
         Engine.RegisterScene("Wheel", () => Make<ExampleWheelController>(w => { w.gameObject.AddComponent<Rigidbody>(); w.acceleration = 1f; }));
     }

@@ -533,9 +533,8 @@ public class LevelSelection : MonoBehaviour
 
         AudioManager.Instance.PlaySoundEfx(AudioManager.Instance.Completion, 1);
         Unlock();
-        // The value is written back unchanged. PlayerManager receives it only after the brick
-        // animation has played.
-        PlayerManager.Instance.LevelsUnlocked = unlockLevels;
+        // Records that this level's unlock has been animated, so later returns to the map skip it.
+        PlayerManager.Instance.LevelAnim = unlockLevels;
 
         int stickers = PlayerPrefs.GetInt("Level" + unlockLevels + "Sticker");
         if (stickers == 1)

@@ -45,9 +45,15 @@ namespace UnityEngine
         public static void Vibrate() { vibrations++; }
     }
 
+    // The device's screen; the host's screen command sets it for the cameras made after it.
+    public static class Screen
+    {
+        public static int width = 1080, height = 1920;
+    }
+
     public class Camera : Behaviour
     {
-        public const int pixelWidth = 1080, pixelHeight = 1920;
+        public readonly int pixelWidth = Screen.width, pixelHeight = Screen.height;
         public float orthographicSize = 5f;
         public Color backgroundColor;
         public float aspect { get { return (float)pixelWidth / pixelHeight; } }

@@ -50,6 +50,19 @@ public class SceneTests
     }
 
     [Fact]
+    public void TheUnlockAnimationPlaysAfterTheFirstWinOfTheNewestLevelOnly()
+    {
+        PlayerManager.Instance.LevelsUnlocked = 1;
+        PlayerManager.Instance.BatteryLife = 100;
+        host.Run("wait 3");
+        host.Run("call TitleScreen.PlayGame");
+        string WinLevelTwo() => string.Concat(new[] { "call LevelSelection.Play 2", "wait 1.5", "swipe -3.1 0 30", "call GamePlay.Home", "wait 5" }.Select(host.Run));
+        Assert.Contains("shown LevelSelection.anim", WinLevelTwo());
+        Assert.Equal(2, PlayerManager.Instance.LevelAnim);
+        Assert.DoesNotContain("shown LevelSelection.anim", WinLevelTwo());
+    }
+
+    [Fact]
     public void SkippingAChapterRecordsTheSkipAndGoesBackToTheMap()
     {
         PlayerManager.Instance.LevelsUnlocked = 12;
