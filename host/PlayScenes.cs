@@ -73,8 +73,9 @@ public static class PlayScenes
                 h.hintDirection = new string[150];
                 for (int i = 0; i < 150; i++)
                 {
-                    h.hintOrder[i] = solutions[Design(i + 1) - 1][0];
-                    h.hintDirection[i] = solutions[Design(i + 1) - 1][1];
+                    var solution = solutions[Design(i + 1) - 1];
+                    h.hintOrder[i] = solution[0];
+                    h.hintDirection[i] = solution[1];
                 }
             });
         }
@@ -88,7 +89,7 @@ public static class PlayScenes
         // The level being played is loaded last, so its moves and clock are the ones that count.
         if (tutorial)
         {
-            foreach (int board in Enumerable.Range(0, 3).OrderBy(b => tutorialOverlays[b] == LevelManager.instance.currentLevel))
+            foreach (int board in Enumerable.Range(0, tutorialOverlays.Length).OrderBy(b => tutorialOverlays[b] == LevelManager.instance.currentLevel))
                 new DeserializedLevelsLoader().generateItems(tutorialOverlays[board], boards.tutorialLevel[board].transform);
         }
     }
