@@ -9,21 +9,21 @@ using UnityEngine.PostProcessing;
 public static class PlayScenes
 {
     /// <summary>
-    /// Hint's inspector data for each of the twelve designs: the grid cell of cube 1 before each move of the
-    /// scripted solution, and the moves ("1R" swipes cube 1 right, "2U" cube 2 up).
+    /// Hint's inspector data for each of the twelve designs: the grid cell of the cube that moves, before each
+    /// move of the scripted solution, and the moves ("1R" swipes cube 1 right, "2U" cube 2 up).
     /// </summary>
     static readonly string[][] solutions =
     {
         new[] { "0", "1R" },                    // 1
         new[] { "0", "1R" },                    // 2 arrow
-        new[] { "0,1,1", "1R,2U,1R" },          // 3 moving platform
-        new[] { "0,1,2", "1R,1R,2U" },          // 4 fire
+        new[] { "0,8,1", "1R,2U,1R" },          // 3 moving platform
+        new[] { "0,1,8", "1R,1R,2U" },          // 4 fire
         new[] { "3,0", "1U,1R" },               // 5 undo tutorial
         new[] { "6,3", "1U,1R" },               // 6 falling platform
         new[] { "0,3,0", "1D,1U,1R" },          // 7 zombie
         new[] { "6,3,0", "1U,1U,1R" },          // 8 mummy
         new[] { "6,3,0", "1U,1U,1R" },          // 9 hint tutorial, line
-        new[] { "1,2,5", "1R,2U,1L" },          // 10 kraken
+        new[] { "1,6,5", "1R,2U,1L" },          // 10 kraken
         new[] { "6,3,0", "1U,1U,1R" },          // 11 raising platform
         new[] { "3,0", "1U,1R" },               // 12 wrath tutorial, fire
     };

@@ -99,8 +99,8 @@ public class AdManager : MonoBehaviour
     /// </summary>
     void OnVideoAdShown()
     {
-        AudioManager.Instance.MuteBGM(false);
-        AudioManager.Instance.MuteSFX(false);
+        AudioManager.Instance.MuteBGM(PlayerManager.Instance.MusicSettings != 0);
+        AudioManager.Instance.MuteSFX(PlayerManager.Instance.SoundSettings != 0);
         PlayerManager.Instance.gameTurn = 0;
         PlayerManager.Instance.retryCount = 0;
         // isFreeCharge is whatever the last showRewardedVideoAd call stored, choosing between the
@@ -127,18 +127,19 @@ public class AdManager : MonoBehaviour
         AudioManager.Instance.MuteSFX(true);
     }
     /// <summary>
-    /// Also wired to load failure, so sound is unmuted even when no video appears.
+    /// Also wired to load failure, so sound is given back, as the settings have it, even when no
+    /// video appears.
     /// </summary>
     void OnVideoAdClosed()
     {
-        AudioManager.Instance.MuteBGM(false);
-        AudioManager.Instance.MuteSFX(false);
+        AudioManager.Instance.MuteBGM(PlayerManager.Instance.MusicSettings != 0);
+        AudioManager.Instance.MuteSFX(PlayerManager.Instance.SoundSettings != 0);
     }
     void OnInterstitialClose()
     {
         Time.timeScale = 1;
-        AudioManager.Instance.MuteBGM(false);
-        AudioManager.Instance.MuteSFX(false);
+        AudioManager.Instance.MuteBGM(PlayerManager.Instance.MusicSettings != 0);
+        AudioManager.Instance.MuteSFX(PlayerManager.Instance.SoundSettings != 0);
     }
 
     void OnInterstitialOpen()
@@ -196,8 +197,8 @@ class VideoAdCallbacks : IRewardedVideoAdListener
         OnVideoAdLoad();
     }
     /// <summary>
-    /// Only a video watched to the end raises OnVideoAdShown; a skipped video leaves sound muted
-    /// here unless something else unmutes it.
+    /// Only a video watched to the end raises OnVideoAdShown; a skipped video raises
+    /// OnVideoAdClosed, which gives the sound back.
     /// </summary>
     public void onRewardedVideoClosed(bool isFinished)
     {
@@ -205,12 +206,16 @@ class VideoAdCallbacks : IRewardedVideoAdListener
         {
             OnVideoAdShown();
         }
+        else
+        {
+            OnVideoAdClosed();
+        }
     }
     public void onRewardedVideoFinished(int amount, string name) { }
 }
 /// <summary>
 /// Adapts the interstitial listener; failure, close and click all raise the close event, which
-/// unpauses and unmutes.
+/// unpauses and gives the sound back as the settings have it.
 /// </summary>
 class InterstitialAdCallbacks : IInterstitialAdListener
 {

@@ -1,6 +1,7 @@
 using UnityEngine;
 using UnityEngine.UI;
 using System;
+using System.Globalization;
 
 
 
@@ -124,9 +125,9 @@ public class BatteryManager : MonoBehaviour {
         // Extends the current end time rather than counting from now. Example: an end 3 minutes
         // away becomes 10.5 minutes away.
         ChargeEndTime = ChargeEndTime.Add(ChargingTime);
-        // Stored with DateTime.ToString and read back with DateTime.Parse, so both use the current
-        // culture's format.
-        PlayerManager.Instance.EndTime = ChargeEndTime.ToString();
+        // Stored with DateTime.ToString and read back with DateTime.Parse, both in the invariant
+        // culture, so a change of device language keeps the stored times readable.
+        PlayerManager.Instance.EndTime = ChargeEndTime.ToString(CultureInfo.InvariantCulture);
 
         NotificationManager.Instance.SetBatteryNotification();
 
@@ -148,7 +149,7 @@ public class BatteryManager : MonoBehaviour {
         {
             NotificationManager.Instance.SetBatteryNotification();
         }
-        PlayerManager.Instance.EndTime = ChargeEndTime.ToString();
+        PlayerManager.Instance.EndTime = ChargeEndTime.ToString(CultureInfo.InvariantCulture);
 
         _remainingTime = ChargeEndTime.Subtract(currentTime);
         tcounter = _remainingTime.TotalMilliseconds;
@@ -166,9 +167,9 @@ public class BatteryManager : MonoBehaviour {
             if (PlayerManager.Instance.BatteryLife < 100)//电量不满
             {
                 ChargeStartTime = currentTime;
-                PlayerManager.Instance.StartTime = ChargeStartTime.ToString();
+                PlayerManager.Instance.StartTime = ChargeStartTime.ToString(CultureInfo.InvariantCulture);
                 ChargeEndTime = ChargeStartTime.Add(ChargingTime);
-                PlayerManager.Instance.EndTime = ChargeEndTime.ToString();
+                PlayerManager.Instance.EndTime = ChargeEndTime.ToString(CultureInfo.InvariantCulture);
 
                 TotalTime = ChargeEndTime.Subtract(ChargeStartTime).TotalMinutes;
 
@@ -189,8 +190,8 @@ public class BatteryManager : MonoBehaviour {
         else    //不是第一次启动游戏
         {
           
-            ChargeStartTime = DateTime.Parse(PlayerManager.Instance.StartTime);
-            ChargeEndTime = DateTime.Parse(PlayerManager.Instance.EndTime);
+            ChargeStartTime = DateTime.Parse(PlayerManager.Instance.StartTime, CultureInfo.InvariantCulture);
+            ChargeEndTime = DateTime.Parse(PlayerManager.Instance.EndTime, CultureInfo.InvariantCulture);
 
             TotalTime = ChargeEndTime.Subtract(ChargeStartTime).TotalMinutes;
             // Holds the minutes left until the end, not the minutes elapsed.
@@ -254,10 +255,10 @@ public class BatteryManager : MonoBehaviour {
                 // Starts the ad cooldown from now only when the battery is not full; the ad button
                 // is hidden and the countdown text shown.
                 CoolDownStartTime = currentTime;
-                PlayerManager.Instance.CoolDownStartTime = CoolDownStartTime.ToString();
+                PlayerManager.Instance.CoolDownStartTime = CoolDownStartTime.ToString(CultureInfo.InvariantCulture);
 
                 CoolDownEndTime = CoolDownStartTime.Add(CoolDownTime);
-                PlayerManager.Instance.CoolDownEndTime = CoolDownEndTime.ToString();
+                PlayerManager.Instance.CoolDownEndTime = CoolDownEndTime.ToString(CultureInfo.InvariantCulture);
 
                 PlayerManager.Instance.CoolDownTimeNoted = 1;
 
@@ -273,8 +274,8 @@ public class BatteryManager : MonoBehaviour {
         }
         else
         {
-                CoolDownStartTime = DateTime.Parse(PlayerManager.Instance.CoolDownStartTime);
-                CoolDownEndTime = DateTime.Parse(PlayerManager.Instance.CoolDownEndTime);
+                CoolDownStartTime = DateTime.Parse(PlayerManager.Instance.CoolDownStartTime, CultureInfo.InvariantCulture);
+                CoolDownEndTime = DateTime.Parse(PlayerManager.Instance.CoolDownEndTime, CultureInfo.InvariantCulture);
 
 
             if (PlayerManager.Instance.BatteryLife >= 100)

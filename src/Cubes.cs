@@ -20,7 +20,6 @@ public class Cubes : Shapes
         // Records this cube's sprite colour as the player's current cube colour when the level
         // starts.
         PlayerManager.Instance.CurrentCubeColor = cube.GetComponent<SpriteRenderer>().color;
-        ShapeManager._instance.OnMove += MoveOtherCubes;
     }
 
     private void OnEnable()
@@ -29,6 +28,7 @@ public class Cubes : Shapes
         InputManager.Instance.OnRelease += OnRelease;
         InputManager.Instance.OnDrag += SetMoveDirection;
         PlatformManager.Instance.OnPlatformStop += ResetChecks;
+        ShapeManager._instance.OnMove += MoveOtherCubes;
     }
 
     private void OnDisable()
@@ -45,7 +45,10 @@ public class Cubes : Shapes
         {
             ShapeManager._instance.OnMove -= MoveOtherCubes;
         }
-        PlatformManager.Instance.OnPlatformStop -= ResetChecks;
+        if (PlatformManager.Instance != null)
+        {
+            PlatformManager.Instance.OnPlatformStop -= ResetChecks;
+        }
     }
 
     void SetMoveDirection(GameObject g, float swipeAngle)

@@ -47,8 +47,9 @@ public class Enemy : MonoBehaviour
                 break;
             case EnemyState.Attack:
                 // After 0.31 seconds the enemy switches to Move, unless the mummy was destroyed in
-                // the meantime.
-                Invoke("AttackDelay", 0.31f);
+                // the meantime. One delayed call is queued at a time.
+                if (!IsInvoking("AttackDelay"))
+                    Invoke("AttackDelay", 0.31f);
                 gameObject.GetComponent<PathDataHandler>().RecordKeyFrames();
                 break;
             case EnemyState.Move:

@@ -178,7 +178,7 @@ public class GridManager : MonoBehaviour
 
                 // Ring one: fourteen cells around the central nine, continuing the 1.55 by 0.89
                 // spacing.
-                gridPositions[9] = new Vector2(-4.65f, 0f); // Left outer side from 0 to 8
+                gridPositions[9] = new Vector2(-4.65f, 0.89f); // Left outer side from 0 to 8
                 gridPositions[10] = new Vector2(-3.1f, 1.78f);
                 gridPositions[11] = new Vector2(-1.55f, 2.67f);
                 gridPositions[12] = new Vector2(0f, 3.56f);

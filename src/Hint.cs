@@ -133,13 +133,14 @@ public class Hint : MonoBehaviour
             if (!restart)
             {
                 // With a mummy present, the whole swipe history is compared with the script.
-                // Otherwise only CUBE1's position is checked against the expected cell.
+                // Otherwise only the position of the cube the next move is for (its code's first
+                // character) is checked against the expected cell.
                 if (ShapeManager._instance.isMummy)
                 {
                     CheckHint();
                 }
                 else
-                if (CUBE1.transform.position != GridManager.Instance.GridPositions[index])
+                if ((direction[0] == '2' ? CUBE2 : CUBE1).transform.position != GridManager.Instance.GridPositions[index])
                 {
                     restart = true;
                 }

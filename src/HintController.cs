@@ -26,6 +26,12 @@ public class HintController : MonoBehaviour
 
     private void Awake()
     {
+        // A copy in a scene loaded again gives way to the one already kept.
+        if (Instance != this)
+        {
+            Destroy(this);
+            return;
+        }
         DontDestroyOnLoad(this);
     }
 

@@ -204,7 +204,7 @@ public class Kraken : Enemy
         if (other.CompareTag("Zombie") && isZombieDestroyed == false && GetState() == EnemyState.Attack)
         {
             isZombieDestroyed = true;
-            StartCoroutine(KillKraken(other.gameObject));
+            StartCoroutine(KillZombie(other.gameObject));
         }
     }
 

@@ -1006,6 +1006,7 @@ public class LevelSelection : MonoBehaviour
             // that Update runs.
             levelToMove = level - 1;
 
+            lastPointer = Levels[levelToMove].transform.GetChild(2).GetChild(0).GetChild(0).gameObject;
             lastPointer.gameObject.SetActive(true);
             Stickers[levelToMove].transform.rotation = prevStickerRotation[levelToMove];
             moveScrollToPoint = true;
@@ -1032,6 +1033,7 @@ public class LevelSelection : MonoBehaviour
 
         levelToMove = level - 1;
 
+        lastPointer = Levels[levelToMove].transform.GetChild(2).GetChild(0).GetChild(0).gameObject;
         lastPointer.gameObject.SetActive(true);
         Stickers[levelToMove].transform.rotation = prevStickerRotation[levelToMove];
         moveScrollToPoint = true;

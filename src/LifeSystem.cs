@@ -35,7 +35,9 @@ public class LifeSystem : MonoBehaviour
     {
         if (PlayerManager.Instance.BatteryLife <= 0 && MainManager.instance.currentSceneName == "GamePlay")
         {
-            GameData.instance.BatteryDrainOut();
+            // Before the battery tutorial, OpenCloseBatteryShop records the drain itself.
+            if (PlayerManager.Instance.BatteryTutorial == 1)
+                GameData.instance.BatteryDrainOut();
             OpenCloseBatteryShop(true);
         }
     }

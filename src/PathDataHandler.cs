@@ -130,7 +130,8 @@ public class PathDataHandler : MonoBehaviour {
 
     public void RemoveKeyFrames()
     {
-        positions.RemoveRange(positions.Count - 1, keypoints[keypoints.Count - 1].moves - keypoints[keypoints.Count - 2].moves);
+        int count = keypoints[keypoints.Count - 1].moves - keypoints[keypoints.Count - 2].moves;
+        positions.RemoveRange(positions.Count - count, count);
     }
 
     public void FallsMove()
@@ -209,7 +210,8 @@ public class PathDataHandler : MonoBehaviour {
     void Reset()
     {
         isUndo = false;
-        RemoveList();
+        if (positions.Count > 0)
+            RemoveList();
         elapsedTime = 0.0f;
     }
 

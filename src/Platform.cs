@@ -205,11 +205,15 @@ public class Platform : MonoBehaviour
                 if (Vector2.Distance(transform.position, fallingPos) <= 0.1)
                 {
                     // A cube is destroyed without WaitAndStop, so a platform carrying a cube stays
-                    // in Crash after this point; mummy and empty platforms respawn.
+                    // in Crash after this point, recording the cube's death once; mummy and empty
+                    // platforms respawn.
                     if (isCube)
                     {
-                        cube.GetComponent<PathDataHandler>().RecordDeath();
-                        cube.GetComponent<Shapes>().SetState(Shapes.ShapeState.Destroy);
+                        if (!cube.GetComponent<PathDataHandler>().death)
+                        {
+                            cube.GetComponent<PathDataHandler>().RecordDeath();
+                            cube.GetComponent<Shapes>().SetState(Shapes.ShapeState.Destroy);
+                        }
                     }
                     else if (isMummy)
                     {

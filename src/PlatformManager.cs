@@ -128,6 +128,7 @@ public class PlatformManager : MonoBehaviour
             if (obj.name == "MovingPlatform(Clone)" || obj.name == "EmptyMoving(Clone)")
             {
                 movingPlatformList.Add(obj);
+                platformCount++;
                 // Any moving, raising, falling platform or mobile enemy makes a turn animate
                 // before control returns; fire alone does not.
                 movingPlatforms = true;
@@ -136,14 +137,15 @@ public class PlatformManager : MonoBehaviour
             if (obj.name == "RaisingPlatform(Clone)" || obj.name == "EmptyRaising(Clone)")
             {
                 raisingPlatformList.Add(obj);
+                platformCount++;
                 movingPlatforms = true;
             }
 
             if (obj.name == "FallsPlatform(Clone)" || obj.name == "EmptyFalls(Clone)")
             {
                 fallsPlatformList.Add(obj);
-                // Only falling platforms add to platformCount, which DestroyList and AddEnemy
-                // consult before clearing or setting movingPlatforms.
+                // Moving, raising and falling platforms add to platformCount, which DestroyList
+                // and AddEnemy consult before clearing or setting movingPlatforms.
                 platformCount++;
                 movingPlatforms = true;
             }
@@ -199,8 +201,8 @@ public class PlatformManager : MonoBehaviour
             fireCount--;
         }
 
-        // movingPlatforms is cleared only when no kraken, zombie or falling platform remains;
-        // moving and raising platforms are not counted here, so they do not hold the flag on.
+        // movingPlatforms is cleared only when no kraken, zombie or moving, raising or falling
+        // platform remains.
         if (krakenCount == 0)
         {
             if (platformCount == 0 && zombieCount == 0)

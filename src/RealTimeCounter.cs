@@ -41,6 +41,7 @@ public class RealTimeCounter : RealTimeSystem {
             currentSeconds -= Time.deltaTime;
         }
         UpdateTime();
+        UpdateUI();
     }
 
     void UpdateTime()
@@ -90,11 +91,11 @@ public class RealTimeCounter : RealTimeSystem {
         currentMinutes = 19;
         currentSeconds = 59;
 
-        // Subtracts total elapsed hours, minutes and seconds, each one a full total not a part: 90
-        // s elapsed gives 19 - 1.5 minutes and 59 - 90 seconds.
+        // Subtracts the elapsed time: its whole minutes from the minutes and the seconds past them
+        // from the seconds, e.g. 90 s elapsed gives 18:29. Hours go below 0 from an hour on.
         currentHour = currentHour - hours;
-        currentMinutes = currentMinutes - minutes;
-        currentSeconds = currentSeconds - seconds;
+        currentMinutes = currentMinutes - (int)minutes;
+        currentSeconds = currentSeconds - seconds % 60;
 
         // Once the total elapsed minutes reach or pass the window, the clock shows 00:00 and
         // stops.

@@ -35,6 +35,12 @@ public class SocialManager : MonoBehaviour
 
     private void Awake()
     {
+        // A copy in a scene loaded again gives way to the one already kept.
+        if (instance != this)
+        {
+            Destroy(this);
+            return;
+        }
         // Reads the current sign-in state first so an already signed-in player is not asked to
         // authenticate again.
         _isAuthenticated    = NPBinding.GameServices.LocalUser.IsAuthenticated;

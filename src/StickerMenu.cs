@@ -128,6 +128,7 @@ public class StickerMenu : MonoBehaviour
             }
             if (PlayerManager.Instance.LevelsUnlocked == 40 && PlayerManager.Instance.iMessagePopup == 0)
             {
+                iMessagePopUp.SetActive(true);
                 PlayerManager.Instance.iMessagePopup = 1;
             }
             if (PlayerManager.Instance.LevelsUnlocked == 60 && PlayerManager.Instance.Rate == 0)

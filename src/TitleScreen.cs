@@ -142,6 +142,7 @@ public class TitleScreen : MonoBehaviour
         {
             action(true);
         }
+        www.Dispose();
     }
     void InputButton()
 	{

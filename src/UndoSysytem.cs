@@ -154,21 +154,22 @@ public class UndoSysytem : MonoBehaviour
     }
     void CheckKraken()
     {
+        changeState = true;
         foreach (GameObject kraken in PlatformManager.Instance.KRAKEN_LIST)
         {
             PathDataHandler krakenData = kraken.GetComponent<PathDataHandler>();
 
-            // isUndo false with isChecked true marks a kraken as finished. isChecked and death are
-            // cleared so they do not carry into the next undo.
-            if (krakenData.isUndo == false && krakenData.isChecked == true)
-            {
-                changeState = true;
-                krakenData.isChecked = false;
-                krakenData.death = false;
-            }
-            else
+            // Any kraken still rewinding holds the chain. isUndo false with isChecked true marks a
+            // kraken as finished; isChecked and death are cleared so they do not carry into the
+            // next undo.
+            if (krakenData.isUndo == true && krakenData.isChecked == true)
             {
                 changeState = false;
+            }
+            else if (krakenData.isUndo == false && krakenData.isChecked == true)
+            {
+                krakenData.isChecked = false;
+                krakenData.death = false;
             }
 
         }
@@ -233,7 +234,7 @@ public class UndoSysytem : MonoBehaviour
             }
             else if (fallsData.isUndo == false && fallsData.isChecked == true)
             {
-                fallsData.isChecked = true;
+                fallsData.isChecked = false;
             }
 
         }
@@ -452,9 +453,9 @@ public class UndoSysytem : MonoBehaviour
                 else if (cubeData.KEYPOINTS.Count - 1 == MovesManager.Instance.movesMade) // don't respawn the enemy that has been flipped
                                                                                // make sure the enemy is already dead
                 {
-                    // A respawned cube gets isChecked but not isUndo, and has no wrathAttack
-                    // check.
+                    // A respawned cube gets isUndo and isChecked, and has no wrathAttack check.
                     cubes.SetActive(true);
+                    cubeData.isUndo = true;
                     cubeData.SetFrames();
                     cubes.GetComponent<Shapes>().SetState(Shapes.ShapeState.Respawn);
                     cubeData.isChecked = true;

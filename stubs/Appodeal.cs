@@ -1,5 +1,6 @@
 // Stand-in for the Appodeal ads SDK: initialise, isLoaded, and show, which calls the registered
 // listeners as an ad network would (rewarded: shown, finished, closed; interstitial: shown, closed).
+// A test may have the next rewarded video closed before its end (shown, closed unfinished).
 using System;
 
 namespace AppodealAds.Unity.Common
@@ -40,6 +41,9 @@ namespace AppodealAds.Unity.Api
         // Only a test sets this: it runs while an ad is on screen, between the shown and closed callbacks.
         public static Action WhileShownInTest;
 
+        // Only a test sets this: the next rewarded video is closed before its end.
+        public static bool SkipVideoInTest;
+
         public static void disableLocationPermissionCheck()
         {
         }
@@ -68,8 +72,10 @@ namespace AppodealAds.Unity.Api
                 {
                     rewardedVideoListener.onRewardedVideoShown();
                     WhileShownInTest?.Invoke();
-                    rewardedVideoListener.onRewardedVideoFinished(1, "reward");
-                    rewardedVideoListener.onRewardedVideoClosed(true);
+                    if (!SkipVideoInTest)
+                        rewardedVideoListener.onRewardedVideoFinished(1, "reward");
+                    rewardedVideoListener.onRewardedVideoClosed(!SkipVideoInTest);
+                    SkipVideoInTest = false;
                 }
                 return true;
             }

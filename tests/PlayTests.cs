@@ -28,6 +28,22 @@ public class PlayTests
 
     string Run(params string[] commands) { return string.Concat(commands.Select(host.Run)); }
 
+    /// <summary>Swipes the piece at the cell as the host does, stepping two seconds frame by frame and noting the enemy's state at each.</summary>
+    static List<Enemy.EnemyState> SwipeWatching(Enemy enemy, int at, float angle)
+    {
+        Vector2 start = Camera.main.WorldToScreenPoint(cell[at]);
+        var step = new Vector2((float)Math.Cos(angle * Math.PI / 180), (float)Math.Sin(angle * Math.PI / 180)) * 40f;
+        var states = new List<Enemy.EnemyState>();
+        for (int frame = 0; frame < 126; frame++)
+        {
+            var phase = frame == 0 ? TouchPhase.Began : frame < 5 ? TouchPhase.Moved : TouchPhase.Ended;
+            if (frame <= 5) Input.SetTouches(new Touch { position = start + step * Math.Min(frame, 4), deltaPosition = step, phase = phase });
+            Engine.Step();
+            states.Add(enemy.GetState());
+        }
+        return states;
+    }
+
     /// <summary>From the title, straight into a level with the given progress (as the map would, without the battery).</summary>
     string Level(int level, int unlocked = 0)
     {
@@ -173,6 +189,11 @@ public class PlayTests
         Run("call LevelManager.GenerateLevel 6", "wait 1.5");
         Assert.Contains("LevelAttempts:WorldI:House:Level6", host.Run(Swipe(1, 'R')));   // onto the falling platform
         Assert.Equal(cell[2], At("FallsPlatform(Clone)"));
+
+        Run("call LevelManager.GenerateLevel 3", "wait 1.5");
+        UnityEngine.Object.Instantiate(Resources.Load<GameObject>("Fire1")).GetComponent<Fire>().DestroyFire();   // the last fire struck away
+        host.Run(Swipe(0, 'R'));
+        Assert.Equal(cell[5], At("MovingPlatform(Clone)"));
     }
 
     [Fact]
@@ -191,7 +212,12 @@ public class PlayTests
         Run("call LevelManager.GenerateLevel 8", "wait 1.5", Swipe(6, 'U'));
         Assert.Contains("LevelAttempts", host.Run(Swipe(3, 'R')));   // into the mummy
 
-        Run("call LevelManager.GenerateLevel 10", "wait 1.5", Swipe(1, 'R'));
+        Run("call LevelManager.GenerateLevel 10", "wait 1.5");
+        var kraken = Find("Kraken(Clone)").GetComponent<Enemy>();
+        var states = SwipeWatching(kraken, 1, 30);
+        Assert.Equal(new[] { Enemy.EnemyState.Idle, Enemy.EnemyState.Attack, Enemy.EnemyState.Move, Enemy.EnemyState.Stop, Enemy.EnemyState.Idle },
+            states.Where((state, i) => i == 0 || state != states[i - 1]));
+        Assert.Equal(9, states.Count(state => state == Enemy.EnemyState.Move));   // 1.8 units at 12 a second, then it rests
         Assert.Equal(new Vector2(4.33f, 0.72f), At("Kraken(Clone)"));
         Run("call LevelManager.GenerateLevel 10", "wait 1.5");
         Assert.Contains("LevelAttempts", host.Run(Swipe(1, 'D')));   // the cubes meet in the row it strikes
@@ -326,6 +352,11 @@ public class PlayTests
         Assert.False(Hint.Instance.RESTART);   // with a mummy the swipes so far are compared
         host.Run(Swipe(3, 'D'));
         Assert.True(Hint.Instance.RESTART);
+
+        Run("call LevelManager.GenerateLevel 10", "wait 1.5", Swipe(1, 'R'));
+        Assert.False(Hint.Instance.RESTART);   // next, cube 2 moves from cell 6
+        host.Run(Swipe(6, 'U'));
+        Assert.False(Hint.Instance.RESTART);
 
         Run("call LevelManager.GenerateLevel 1", "wait 1.5");
         Assert.False(Hint.Instance.RESTART);

@@ -90,6 +90,8 @@ public class SceneTests
         Assert.Contains("shown StickerMenu.stickerMenu", album);
         Assert.Contains("StickerMenu.TotalStickers: '10/10'", album);
         Assert.Contains("hidden StickerMenu.stickerMenu", host.Run("call StickerMenu.OpenCloseStickerMenu false"));
+        PlayerManager.Instance.LevelsUnlocked = 40;
+        Assert.Contains("shown StickerMenu.iMessagePopUp", host.Run("call StickerMenu.OpenCloseStickerMenu false"));
         Assert.Contains("scene Title", host.Run("call WorldUI.Home") + host.Run("wait 1"));
     }
 

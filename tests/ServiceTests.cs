@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using System.IO;
 using System.Linq;
 using AppodealAds.Unity.Api;
@@ -11,6 +12,7 @@ using Xunit;
 public class ServiceTests : IDisposable
 {
     readonly string folder = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString());
+    readonly CultureInfo culture = CultureInfo.CurrentCulture;
     Host host;
 
     public ServiceTests()
@@ -23,6 +25,7 @@ public class ServiceTests : IDisposable
     public void Dispose()
     {
         UnbiasedTime.offset = TimeSpan.Zero;
+        CultureInfo.CurrentCulture = culture;
         Appodeal.WhileShownInTest = null;
         Assert.Empty(Engine.errors);
     }
@@ -70,9 +73,11 @@ public class ServiceTests : IDisposable
     public void TheBatteryRefillsOverClockTime()
     {
         PlayerManager.Instance.BatteryTutorial = 1;
+        CultureInfo.CurrentCulture = new CultureInfo("de-DE");
         Map(3, 100);
         Run("call LifeSystem.DecreaseLife", "call BatteryManager.CheckTime", "call LifeSystem.DecreaseLife", "wait 2");
         Assert.Equal(90, PlayerManager.Instance.BatteryLife);
+        CultureInfo.CurrentCulture = new CultureInfo("en-US");   // the device language changed meanwhile
         UnbiasedTime.offset = TimeSpan.FromMinutes(8);
         Assert.Contains("LifeSystem.batteryText: '95'", Reopen());
         UnbiasedTime.offset = TimeSpan.FromMinutes(16);
@@ -147,7 +152,13 @@ public class ServiceTests : IDisposable
     [Fact]
     public void AnAdOpensTheCardsAndClosingThemGrantsOnePowerUp()
     {
+        PlayerPrefs.SetString("lastSaveTime1", DateTime.Now.AddSeconds(-90).ToBinary().ToString());   // the gift clock was reset 90 s ago
+        RealTimeCounter.timer = true;   // as at a fresh start of the game
         Map(12, 100);
+        var gift = Find("RealTimeCounter.giftTime").GetComponent<UnityEngine.UI.Text>();
+        Assert.StartsWith("FREE GIFT in 18:2", gift.text);
+        host.Run("wait 10");
+        Assert.StartsWith("FREE GIFT in 18:1", gift.text);
         var cards = host.Run("call RewardSystem.FreePowerUpReward");
         Assert.Contains("analytics: Powerup:Ads:Watched", cards);
         Assert.Contains("shown RewardSystem.CardsMenu", cards);
@@ -223,6 +234,15 @@ public class ServiceTests : IDisposable
         Assert.True(paused && muted);
         Assert.Equal(1, Time.timeScale);
         Assert.False(Music.mute || Effects.mute);
+
+        PlayerManager.Instance.MusicSettings = 1;
+        Appodeal.SkipVideoInTest = true;
+        Assert.DoesNotContain("shown RewardSystem.CardsMenu", host.Run("call RewardSystem.FreePowerUpReward"));
+        Assert.True(Music.mute);
+        Assert.False(Effects.mute);
+        PlayerManager.Instance.gameTurn = 5;
+        host.Run("call AdManager.OnGameEnd");
+        Assert.True(Music.mute);
     }
 
     [Fact]
