@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using UnityEngine;
 using UnityEngine.UI;
 
@@ -60,11 +61,11 @@ public class RewardTimeManager : MonoBehaviour
         if (PlayerManager.Instance.GiftTimeNoted == 0)
         {
             GiftStartTime = currentTime;
-            // Stored as culture-formatted strings and read back with DateTime.Parse, so both must
-            // run under the same culture.
-            PlayerManager.Instance.GiftStartTime = GiftStartTime.ToString();
+            // Stored with DateTime.ToString and read back with DateTime.Parse, both in the invariant
+            // culture, so a change of device language keeps the stored times readable.
+            PlayerManager.Instance.GiftStartTime = GiftStartTime.ToString(CultureInfo.InvariantCulture);
             GiftEndTime = GiftStartTime.Add(WaitTime);
-            PlayerManager.Instance.GiftEndTime = GiftEndTime.ToString();
+            PlayerManager.Instance.GiftEndTime = GiftEndTime.ToString(CultureInfo.InvariantCulture);
             PlayerManager.Instance.GiftTimeNoted = 1;
             timerButton.interactable = false;
             WatchAd.SetActive(false);
@@ -73,8 +74,8 @@ public class RewardTimeManager : MonoBehaviour
         }
         else
         {
-            GiftStartTime = DateTime.Parse(PlayerManager.Instance.GiftStartTime);
-            GiftEndTime = DateTime.Parse(PlayerManager.Instance.GiftEndTime);
+            GiftStartTime = DateTime.Parse(PlayerManager.Instance.GiftStartTime, CultureInfo.InvariantCulture);
+            GiftEndTime = DateTime.Parse(PlayerManager.Instance.GiftEndTime, CultureInfo.InvariantCulture);
             if (currentTime > GiftEndTime)
             {
                 timerButton.interactable = true;

@@ -171,10 +171,12 @@ public class ServiceTests : IDisposable
     [Fact]
     public void TheGiftWaitsSixHoursOfClockTime()
     {
+        CultureInfo.CurrentCulture = new CultureInfo("de-DE");
         Map(12, 100);
         var started = host.Run("call RewardSystem.FreePowerUpReward");
         Assert.Contains("RewardTimeManager.timeLabel: '05:59:59'", started);
         Assert.Contains("hidden RewardTimeManager.WatchAd", started);
+        CultureInfo.CurrentCulture = new CultureInfo("en-US");   // the device language changed meanwhile
         UnbiasedTime.offset = TimeSpan.FromMinutes(359);
         Assert.DoesNotContain("shown RewardTimeManager.WatchAd", Reopen());
         UnbiasedTime.offset = TimeSpan.FromMinutes(361);
