@@ -101,22 +101,26 @@ public class Host
         method.Invoke(component, values);
     }
 
-    /// <summary>Presses at a world point and drags a short way toward the angle (degrees, counter-clockwise from +x).</summary>
-    void Swipe(float x, float y, float angle)
+    /// <summary>
+    /// Presses at a world point and drags a short way toward the angle (degrees, counter-clockwise from +x),
+    /// then lets the game run two seconds; eachFrame, when given, runs after every frame of it.
+    /// </summary>
+    public void Swipe(float x, float y, float angle, Action eachFrame = null)
     {
         var camera = Camera.main;
         Vector2 start = camera.WorldToScreenPoint(new Vector3(x, y, 0));
         var step = new Vector2((float)Math.Cos(angle * Math.PI / 180), (float)Math.Sin(angle * Math.PI / 180)) * 40f;
+        void Frame() { Engine.Step(); eachFrame?.Invoke(); }
         Input.SetTouches(new Touch { position = start, phase = TouchPhase.Began });
-        Engine.Step();
+        Frame();
         for (int i = 1; i <= 4; i++)
         {
             Input.SetTouches(new Touch { position = start + step * i, deltaPosition = step, phase = TouchPhase.Moved });
-            Engine.Step();
+            Frame();
         }
         Input.SetTouches(new Touch { position = start + step * 4, phase = TouchPhase.Ended });
-        Engine.Step();
-        Engine.Run(2f);
+        Frame();
+        Engine.Run(2f, eachFrame);
     }
 
     static string Show(string name)

@@ -228,9 +228,10 @@ namespace UnityEngine
             Input.EndFrame();
         }
 
-        public static void Run(float seconds)
+        // eachFrame, when given, runs after every frame (the host's per-frame watch).
+        public static void Run(float seconds, Action eachFrame = null)
         {
-            for (int i = 0, n = Mathf.CeilToInt(seconds / FrameTime - 1e-3f); i < n; i++) Step();
+            for (int i = 0, n = Mathf.CeilToInt(seconds / FrameTime - 1e-3f); i < n; i++) { Step(); eachFrame?.Invoke(); }
         }
 
         // Instantiate: copies the object with its children and components, pointing references inside the

@@ -28,22 +28,6 @@ public class PlayTests
 
     string Run(params string[] commands) { return string.Concat(commands.Select(host.Run)); }
 
-    /// <summary>Swipes the piece at the cell as the host does, stepping two seconds frame by frame and noting the enemy's state at each.</summary>
-    static List<Enemy.EnemyState> SwipeWatching(Enemy enemy, int at, float angle)
-    {
-        Vector2 start = Camera.main.WorldToScreenPoint(cell[at]);
-        var step = new Vector2((float)Math.Cos(angle * Math.PI / 180), (float)Math.Sin(angle * Math.PI / 180)) * 40f;
-        var states = new List<Enemy.EnemyState>();
-        for (int frame = 0; frame < 126; frame++)
-        {
-            var phase = frame == 0 ? TouchPhase.Began : frame < 5 ? TouchPhase.Moved : TouchPhase.Ended;
-            if (frame <= 5) Input.SetTouches(new Touch { position = start + step * Math.Min(frame, 4), deltaPosition = step, phase = phase });
-            Engine.Step();
-            states.Add(enemy.GetState());
-        }
-        return states;
-    }
-
     /// <summary>From the title, straight into a level with the given progress (as the map would, without the battery).</summary>
     string Level(int level, int unlocked = 0)
     {
@@ -214,7 +198,8 @@ public class PlayTests
 
         Run("call LevelManager.GenerateLevel 10", "wait 1.5");
         var kraken = Find("Kraken(Clone)").GetComponent<Enemy>();
-        var states = SwipeWatching(kraken, 1, 30);
+        var states = new List<Enemy.EnemyState>();
+        host.Swipe(cell[1].x, cell[1].y, 30, () => states.Add(kraken.GetState()));   // its state at each frame
         Assert.Equal(new[] { Enemy.EnemyState.Idle, Enemy.EnemyState.Attack, Enemy.EnemyState.Move, Enemy.EnemyState.Stop, Enemy.EnemyState.Idle },
             states.Where((state, i) => i == 0 || state != states[i - 1]));
         Assert.Equal(9, states.Count(state => state == Enemy.EnemyState.Move));   // 1.8 units at 12 a second, then it rests
