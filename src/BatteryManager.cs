@@ -86,11 +86,12 @@ public class BatteryManager : MonoBehaviour {
 
 
         // CoolDownTimeNoted is 0 when no cooldown is stored. CheckCoolDownTime with 0 would start
-        // a new one, so it is called only for a stored cooldown.
+        // a new one, so it is called only for a stored cooldown. As there, a full battery leaves
+        // the ad refill disabled.
         if (PlayerManager.Instance.CoolDownTimeNoted == 0)
         {
 
-            timerButton.interactable = true;
+            timerButton.interactable = PlayerManager.Instance.BatteryLife < 100;
             WatchAd.SetActive(true);
             CoolDownTimeText.SetActive(false);
         }

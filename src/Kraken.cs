@@ -103,8 +103,8 @@ public class Kraken : Enemy
     }
 
     /// <summary>
-    /// Shows more of children 1 to 3 as the scale of child 0 grows: below 0.4 one, between 0.4 and
-    /// 0.7 two, 0.8 and up three.
+    /// Shows more of children 1 to 3 as the scale of child 0 grows: below 0.4 one, from 0.4 to below
+    /// 0.8 two, 0.8 and up three.
     /// </summary>
     public void CheckScale(float scale)
     {
@@ -114,7 +114,7 @@ public class Kraken : Enemy
             gameObject.transform.GetChild(2).gameObject.SetActive(false);
             gameObject.transform.GetChild(3).gameObject.SetActive(false);
         }
-        else if (scale > 0.4 && scale < 0.7)
+        else if (scale >= 0.4 && scale < 0.8)
         {
             gameObject.transform.GetChild(1).gameObject.SetActive(true);
             gameObject.transform.GetChild(2).gameObject.SetActive(true);
