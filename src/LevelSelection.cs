@@ -543,7 +543,7 @@ public class LevelSelection : MonoBehaviour
         }
         else
         {
-            CheckWorldCompleteion(false);
+            CheckWorldCompletion(false);
         }
     }
 
@@ -596,7 +596,7 @@ public class LevelSelection : MonoBehaviour
             Stickers[unlockLevels - 1].GetComponent<SpriteRenderer>().sortingOrder = 10;
             animateStickers = false;
 
-            CheckWorldCompleteion(true);
+            CheckWorldCompletion(true);
         }
     }
 
@@ -605,7 +605,7 @@ public class LevelSelection : MonoBehaviour
     /// one plays that world's completion animation, reports its achievement, and waits 1.5 s before
     /// moving on. Otherwise the wait is 0.5 s after a sticker animation, or 0.8 s without one.
     /// </summary>
-    void CheckWorldCompleteion(bool isStickerAnim)
+    void CheckWorldCompletion(bool isStickerAnim)
     {
         if (unlockLevels == 10)
         {
@@ -713,11 +713,11 @@ public class LevelSelection : MonoBehaviour
     /// slows as it nears the target. The target is worked out once per scroll. After timeToScroll
     /// the pad snaps exactly onto the node and all scroll flags reset.
     /// </summary>
-    void MoveScrollPad(int levelToMove)
+    void MoveScrollPad(int level)
     {
         if (!moveScrollSet)
         {
-            ScrollPosToMove = new Vector2(-Levels[levelToMove].transform.localPosition.x, ScrollPad.transform.localPosition.y); ;
+            ScrollPosToMove = new Vector2(-Levels[level].transform.localPosition.x, ScrollPad.transform.localPosition.y); ;
             moveScrollSet = true;
         }
 
@@ -729,7 +729,7 @@ public class LevelSelection : MonoBehaviour
         }
         else
         {
-            SetScrollPosition(levelToMove);
+            SetScrollPosition(level);
             ElapsedScrollTime = 0;
             moveScrollPad = false;
             moveScrollSet = false;
