@@ -296,7 +296,7 @@ public class GamePlay : HudManager
 		}
 	}
 
-	void CheckPowerUpBage()
+	void CheckPowerUpBadge()
 	{
 		// Each badge mirrors whether its button is interactable, so it must be called after
 		// CheckPowerUpButtons.
@@ -541,7 +541,7 @@ public class GamePlay : HudManager
         MainManager.SwitchScene("Story");
     }
 
-    public void Reload(bool Win)
+    public void Reload(bool isWin)
 	{
 		if(enableUI)
 		{
@@ -550,7 +550,7 @@ public class GamePlay : HudManager
 			retryButton.interactable = false;
 			AudioManager.Instance.PlaySoundEfx(AudioManager.Instance.click2, 1.0f);
 			LifeSystem.Instance.DecreaseLife();
-			LevelManager.instance.ReloadLevel(Win); //FUNCTION TO RELOAD THE SCENE
+			LevelManager.instance.ReloadLevel(isWin); //FUNCTION TO RELOAD THE SCENE
 			GameData.instance.RetryPerLevel(LevelManager.instance.currentLevel);
 			HintController.Instance.HintReset(true);
 			PostProcessingController.Instance.CURRENTSTATE = PostProcessingController.PowerUpState.Reset;
@@ -835,8 +835,8 @@ public class GamePlay : HudManager
 		stickerText.SetActive(false);
 		if(level > 0 && level <= 9)
 		{
-			Sprite[] isSprite = Resources.LoadAll<Sprite>("Sprites/Stickers/Stickers_1");
-			Sticker.sprite = isSprite[level - 1];
+			Sprite[] sprites = Resources.LoadAll<Sprite>("Sprites/Stickers/Stickers_1");
+			Sticker.sprite = sprites[level - 1];
 
 			if(level == 1)
 			{
@@ -845,97 +845,97 @@ public class GamePlay : HudManager
 		}
 		else if(level > 9 && level <= 18)
 		{
-			Sprite[] isSprite = Resources.LoadAll<Sprite>("Sprites/Stickers/Stickers_2");
-			Sticker.sprite = isSprite[level - 10];
+			Sprite[] sprites = Resources.LoadAll<Sprite>("Sprites/Stickers/Stickers_2");
+			Sticker.sprite = sprites[level - 10];
 		}
 		else if(level > 18  && level <= 24)
 		{
-			Sprite[] isSprite = Resources.LoadAll<Sprite> ("Sprites/Stickers/Stickers_3");
-			Sticker.sprite = isSprite[level - 19];
+			Sprite[] sprites = Resources.LoadAll<Sprite> ("Sprites/Stickers/Stickers_3");
+			Sticker.sprite = sprites[level - 19];
 		}
 		else if(level > 24 && level <= 33  )
 		{
-			Sprite[] isSprite = Resources.LoadAll<Sprite> ("Sprites/Stickers/Stickers_4");
-			Sticker.sprite = isSprite[level - 25];
+			Sprite[] sprites = Resources.LoadAll<Sprite> ("Sprites/Stickers/Stickers_4");
+			Sticker.sprite = sprites[level - 25];
 		}
 		else if(level > 33 && level <= 40 )
 		{
-			Sprite[] isSprite = Resources.LoadAll<Sprite> ("Sprites/Stickers/Stickers_5");
-			Sticker.sprite = isSprite[level - 34];
+			Sprite[] sprites = Resources.LoadAll<Sprite> ("Sprites/Stickers/Stickers_5");
+			Sticker.sprite = sprites[level - 34];
 		}
 		else if(level > 40 && level <= 48 )
 		{
-			Sprite[] isSprite = Resources.LoadAll<Sprite> ("Sprites/Stickers/Stickers_6");
-			Sticker.sprite = isSprite[level - 41];
+			Sprite[] sprites = Resources.LoadAll<Sprite> ("Sprites/Stickers/Stickers_6");
+			Sticker.sprite = sprites[level - 41];
 		}
 		else if(level > 48 && level <= 56)
 		{
-			Sprite[] isSprite = Resources.LoadAll<Sprite> ("Sprites/Stickers/Stickers_7");
-			Sticker.sprite = isSprite[level - 49];
+			Sprite[] sprites = Resources.LoadAll<Sprite> ("Sprites/Stickers/Stickers_7");
+			Sticker.sprite = sprites[level - 49];
 		}
 		else if(level > 56 && level <= 60 )
 		{
-			Sprite[] isSprite = Resources.LoadAll<Sprite>("Sprites/Stickers/Stickers_8");
-			Sticker.sprite = isSprite[level - 57];
+			Sprite[] sprites = Resources.LoadAll<Sprite>("Sprites/Stickers/Stickers_8");
+			Sticker.sprite = sprites[level - 57];
 		}
         else if (level > 60 && level <= 69 )
         {
-            Sprite[] isSprite = Resources.LoadAll<Sprite>("Sprites/Stickers/Stickers_9");
-            Sticker.sprite = isSprite[level - 61];
+            Sprite[] sprites = Resources.LoadAll<Sprite>("Sprites/Stickers/Stickers_9");
+            Sticker.sprite = sprites[level - 61];
         }
 		else if (level > 69 && level <= 75 )
 		{
-			Sprite[] isSprite = Resources.LoadAll<Sprite>("Sprites/Stickers/Stickers_10");
-			Sticker.sprite = isSprite[level - 70];
+			Sprite[] sprites = Resources.LoadAll<Sprite>("Sprites/Stickers/Stickers_10");
+			Sticker.sprite = sprites[level - 70];
 		}
 		else if(level > 75 && level <= 83 )
 		{
-			Sprite[] isSprite = Resources.LoadAll<Sprite>("Sprites/Stickers/Stickers_11");
-			Sticker.sprite = isSprite[level - 76];
+			Sprite[] sprites = Resources.LoadAll<Sprite>("Sprites/Stickers/Stickers_11");
+			Sticker.sprite = sprites[level - 76];
 		}
 		else if(level > 83 && level <= 90 )
 		{
-			Sprite[] isSprite = Resources.LoadAll<Sprite> ("Sprites/Stickers/Stickers_12");
-			Sticker.sprite = isSprite[level - 84];
+			Sprite[] sprites = Resources.LoadAll<Sprite> ("Sprites/Stickers/Stickers_12");
+			Sticker.sprite = sprites[level - 84];
 		}else if(level > 90 && level <= 100  )
 		{
-			Sprite[] isSprite = Resources.LoadAll<Sprite> ("Sprites/Stickers/Stickers_14");
-			Sticker.sprite = isSprite[level - 91];
+			Sprite[] sprites = Resources.LoadAll<Sprite> ("Sprites/Stickers/Stickers_14");
+			Sticker.sprite = sprites[level - 91];
 		}
         else if (level > 100 && level <= 109)
         {
-            Sprite[] isSprite = Resources.LoadAll<Sprite>("Sprites/Stickers/Stickers_15");
-            Sticker.sprite = isSprite[level - 101];
+            Sprite[] sprites = Resources.LoadAll<Sprite>("Sprites/Stickers/Stickers_15");
+            Sticker.sprite = sprites[level - 101];
         }
         else if (level > 109 && level <= 118 )
         {
-            Sprite[] isSprite = Resources.LoadAll<Sprite> ("Sprites/Stickers/Stickers_16");
-            Sticker.sprite = isSprite[level - 110];
+            Sprite[] sprites = Resources.LoadAll<Sprite> ("Sprites/Stickers/Stickers_16");
+            Sticker.sprite = sprites[level - 110];
         }
         else if (level > 118 && level <= 120 )
         {
-            Sprite[] isSprite = Resources.LoadAll<Sprite>("Sprites/Stickers/Stickers_13");
-            Sticker.sprite = isSprite[level - 119];
+            Sprite[] sprites = Resources.LoadAll<Sprite>("Sprites/Stickers/Stickers_13");
+            Sticker.sprite = sprites[level - 119];
         }
         else if (level > 120 && level <= 128)
         {
-            Sprite[] isSprite = Resources.LoadAll<Sprite>("Sprites/Stickers/Stickers_17");
-            Sticker.sprite = isSprite[level - 121];
+            Sprite[] sprites = Resources.LoadAll<Sprite>("Sprites/Stickers/Stickers_17");
+            Sticker.sprite = sprites[level - 121];
         }
         else if (level > 128 && level <= 134)
         {
-            Sprite[] isSprite = Resources.LoadAll<Sprite>("Sprites/Stickers/Stickers_18");
-            Sticker.sprite = isSprite[level - 129];
+            Sprite[] sprites = Resources.LoadAll<Sprite>("Sprites/Stickers/Stickers_18");
+            Sticker.sprite = sprites[level - 129];
         }
         else if (level > 134 && level <= 142)
         {
-            Sprite[] isSprite = Resources.LoadAll<Sprite>("Sprites/Stickers/Stickers_19");
-            Sticker.sprite = isSprite[level - 135];
+            Sprite[] sprites = Resources.LoadAll<Sprite>("Sprites/Stickers/Stickers_19");
+            Sticker.sprite = sprites[level - 135];
         }
         else if (level > 142 && level <= 150)
         {
-            Sprite[] isSprite = Resources.LoadAll<Sprite>("Sprites/Stickers/Stickers_20");
-            Sticker.sprite = isSprite[level - 143];
+            Sprite[] sprites = Resources.LoadAll<Sprite>("Sprites/Stickers/Stickers_20");
+            Sticker.sprite = sprites[level - 143];
         }
     }
 
