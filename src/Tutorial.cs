@@ -5,7 +5,7 @@ using UnityEngine;
 /// </summary>
 public class Tutorial : MonoBehaviour
 {
-    private static Tutorial turorial;
+    private static Tutorial tutorial;
 
     public GameObject[] tutorialUI;
     public GameObject[] tutorialLevel;
@@ -77,11 +77,11 @@ public class Tutorial : MonoBehaviour
     {
         get
         {
-            if (turorial == null)
+            if (tutorial == null)
             {
-                turorial = GameObject.FindObjectOfType<Tutorial>();
+                tutorial = GameObject.FindObjectOfType<Tutorial>();
             }
-            return turorial;
+            return tutorial;
         }
     }
 }
