@@ -5,7 +5,7 @@ using UnityEngine;
 /// </summary>
 public class TimeManager : MonoBehaviour {
 
-    private static TimeManager timeManagaer;
+    private static TimeManager timeManager;
 
     public int seconds;
     private bool startTimer;
@@ -78,13 +78,13 @@ public class TimeManager : MonoBehaviour {
     {
         get
         {
-            if (timeManagaer == null)
+            if (timeManager == null)
             {
-                timeManagaer = FindObjectOfType<TimeManager>();
+                timeManager = FindObjectOfType<TimeManager>();
             }
 
 
-            return timeManagaer;
+            return timeManager;
         }
 
     }
