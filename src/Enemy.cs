@@ -15,15 +15,15 @@ public class Enemy : MonoBehaviour
         Destroy,
         Respawn
     }
-    private float platformSpeed = 12f;
+    private float moveSpeed = 12f;
     private EnemyState currentState;
-    private Vector2 newPostion;
+    private Vector2 newPosition;
     public bool isMummyDestroyed;
     public bool isCubeDestroyed;
     public bool isZombieDestroyed;
     public bool isKraken;
     #region exposed_metthods
-    public Vector2 NewPosition { set { newPostion = value; } }
+    public Vector2 NewPosition { set { newPosition = value; } }
     public void SetState(EnemyState newState)
     {
         currentState = newState;
@@ -55,9 +55,9 @@ public class Enemy : MonoBehaviour
             case EnemyState.Move:
                 // At 12 units per second, a 60 fps frame covers 0.2 units. MoveTowards lands
                 // exactly on the target, so the distance check reaches 0.
-                transform.position = Vector2.MoveTowards(transform.position, newPostion, platformSpeed * Time.deltaTime);
+                transform.position = Vector2.MoveTowards(transform.position, newPosition, moveSpeed * Time.deltaTime);
                 gameObject.GetComponent<PathDataHandler>().RecordKeyFrames();
-                if (Vector2.Distance(transform.position, newPostion) <= 0)
+                if (Vector2.Distance(transform.position, newPosition) <= 0)
                 {
                     currentState = EnemyState.Stop;
                 }
