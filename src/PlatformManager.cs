@@ -122,28 +122,28 @@ public class PlatformManager : MonoBehaviour
         // Registration is by exact instantiated name, so only prefab clones count; renaming a
         // prefab or placing it in the scene without instantiating it leaves it untracked.
         GameObject[] gameObjects = FindObjectsOfType<GameObject>();
-        foreach (GameObject obj in gameObjects)
+        foreach (GameObject sceneObject in gameObjects)
         {
             //Platform
-            if (obj.name == "MovingPlatform(Clone)" || obj.name == "EmptyMoving(Clone)")
+            if (sceneObject.name == "MovingPlatform(Clone)" || sceneObject.name == "EmptyMoving(Clone)")
             {
-                movingPlatformList.Add(obj);
+                movingPlatformList.Add(sceneObject);
                 platformCount++;
                 // Any moving, raising, falling platform or mobile enemy makes a turn animate
                 // before control returns; fire alone does not.
                 movingPlatforms = true;
             }
 
-            if (obj.name == "RaisingPlatform(Clone)" || obj.name == "EmptyRaising(Clone)")
+            if (sceneObject.name == "RaisingPlatform(Clone)" || sceneObject.name == "EmptyRaising(Clone)")
             {
-                raisingPlatformList.Add(obj);
+                raisingPlatformList.Add(sceneObject);
                 platformCount++;
                 movingPlatforms = true;
             }
 
-            if (obj.name == "FallsPlatform(Clone)" || obj.name == "EmptyFalls(Clone)")
+            if (sceneObject.name == "FallsPlatform(Clone)" || sceneObject.name == "EmptyFalls(Clone)")
             {
-                fallsPlatformList.Add(obj);
+                fallsPlatformList.Add(sceneObject);
                 // Moving, raising and falling platforms add to platformCount, which DestroyList
                 // and AddEnemy consult before clearing or setting movingPlatforms.
                 platformCount++;
@@ -151,26 +151,26 @@ public class PlatformManager : MonoBehaviour
             }
 
             //Enemy
-            if (obj.name == "Kraken(Clone)" || obj.name == "KrakenLeft(Clone)")
+            if (sceneObject.name == "Kraken(Clone)" || sceneObject.name == "KrakenLeft(Clone)")
             {
-                krakenList.Add(obj);
+                krakenList.Add(sceneObject);
                 krakenCount++;
                 movingPlatforms = true;
                 isKraken = true;
             }
 
-            if (obj.name == "Zombie(Clone)")
+            if (sceneObject.name == "Zombie(Clone)")
             {
-                zombieList.Add(obj);
+                zombieList.Add(sceneObject);
                 zombieCount++;
                 movingPlatforms = true;
                 isZombie = true;
             }
 
             //Obstacle
-            if (obj.name == "Fire1(Clone)")
+            if (sceneObject.name == "Fire1(Clone)")
             {
-                fireList.Add(obj);
+                fireList.Add(sceneObject);
                 fireCount++;
                 isFire = true;
             }
@@ -184,19 +184,19 @@ public class PlatformManager : MonoBehaviour
     /// Removes one enemy or fire from the counts and deactivates it. The object stays in its list,
     /// so CheckPlatformState and Reset still read its state and record its path.
     /// </summary>
-    public void DestroyList(GameObject shape)
+    public void DestroyList(GameObject element)
     {
-        if (shape.CompareTag("Kraken"))
+        if (element.CompareTag("Kraken"))
         {
             krakenCount--;
         }
 
-        if (shape.CompareTag("Zombie"))
+        if (element.CompareTag("Zombie"))
         {
             zombieCount--;
         }
 
-        if (shape.CompareTag("Fire"))
+        if (element.CompareTag("Fire"))
         {
             fireCount--;
         }
@@ -228,7 +228,7 @@ public class PlatformManager : MonoBehaviour
         // the new counts.
         CheckEnemy();
 
-        shape.SetActive(false);
+        element.SetActive(false);
 
         // Outside wrath mode a removal ends the turn at once; in wrath mode it only ends wrath
         // mode and does not hand back input here.
@@ -380,33 +380,33 @@ public class PlatformManager : MonoBehaviour
                 }
             }
 
-            foreach (GameObject enemies in krakenList)
+            foreach (GameObject kraken in krakenList)
             {
-                if (enemies.GetComponent<Kraken>().GetState() == Enemy.EnemyState.Move)
+                if (kraken.GetComponent<Kraken>().GetState() == Enemy.EnemyState.Move)
                 {
                     platformStop = false;
                 }
 
                 // Krakens also keep the turn open while attacking.
-                if (enemies.GetComponent<Kraken>().GetState() == Enemy.EnemyState.Attack)
+                if (kraken.GetComponent<Kraken>().GetState() == Enemy.EnemyState.Attack)
                 {
                     platformStop = false;
                 }
 
-                if (enemies.GetComponent<Kraken>().GetState() == 0)
+                if (kraken.GetComponent<Kraken>().GetState() == 0)
                 {
                     platformStop = false;
                 }
             }
 
-            foreach (GameObject enemies in zombieList)
+            foreach (GameObject zombie in zombieList)
             {
-                if (enemies.GetComponent<Zombie>().GetState() == Enemy.EnemyState.Move)
+                if (zombie.GetComponent<Zombie>().GetState() == Enemy.EnemyState.Move)
                 {
                     platformStop = false;
                 }
 
-                if (enemies.GetComponent<Zombie>().GetState() == 0)
+                if (zombie.GetComponent<Zombie>().GetState() == 0)
                 {
                     platformStop = false;
                 }
