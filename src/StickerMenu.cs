@@ -215,9 +215,9 @@ public class StickerMenu : MonoBehaviour
         switch (Chapter)
         {
             case 1:
-                int count1 = 10;
-                TotalStickers.text = PlayerManager.Instance.HouseStickerCount.ToString() + "/" + count1.ToString();
-                if (count1 == PlayerManager.Instance.HouseStickerCount)
+                int houseTotal = 10;
+                TotalStickers.text = PlayerManager.Instance.HouseStickerCount.ToString() + "/" + houseTotal.ToString();
+                if (houseTotal == PlayerManager.Instance.HouseStickerCount)
                 {
                     // Order: the reward is granted, then the Show flag is set to 1, so the second
                     // condition in ShowStickersCollected no longer fires for this chapter.
@@ -232,9 +232,9 @@ public class StickerMenu : MonoBehaviour
                 }
                 break;
             case 2:
-                int count2 = 14;
-                TotalStickers.text = PlayerManager.Instance.JapanStickerCount.ToString() + "/" + count2.ToString();
-                if (count2 == PlayerManager.Instance.JapanStickerCount)
+                int japanTotal = 14;
+                TotalStickers.text = PlayerManager.Instance.JapanStickerCount.ToString() + "/" + japanTotal.ToString();
+                if (japanTotal == PlayerManager.Instance.JapanStickerCount)
                 {
                     SetRewardCount(3, 0, 3, 2);
                     StickerPanelAnims.SetTrigger("CollectedAll");
@@ -247,9 +247,9 @@ public class StickerMenu : MonoBehaviour
                 }
                 break;
             case 3:
-                int count3 = 16;
-                TotalStickers.text = PlayerManager.Instance.PyramidStickerCount.ToString() + "/" + count3.ToString();
-                if (count3 == PlayerManager.Instance.PyramidStickerCount)
+                int pyramidTotal = 16;
+                TotalStickers.text = PlayerManager.Instance.PyramidStickerCount.ToString() + "/" + pyramidTotal.ToString();
+                if (pyramidTotal == PlayerManager.Instance.PyramidStickerCount)
                 {
                     SetRewardCount(3, 3, 0, 1);
                     StickerPanelAnims.SetTrigger("CollectedAll");
@@ -262,9 +262,9 @@ public class StickerMenu : MonoBehaviour
                 }
                 break;
             case 4:
-                int count4 = 20;
-                TotalStickers.text = PlayerManager.Instance.GreatWallStickerCount.ToString() + "/" + count4.ToString();
-                if (count4 == PlayerManager.Instance.GreatWallStickerCount)
+                int greatWallTotal = 20;
+                TotalStickers.text = PlayerManager.Instance.GreatWallStickerCount.ToString() + "/" + greatWallTotal.ToString();
+                if (greatWallTotal == PlayerManager.Instance.GreatWallStickerCount)
                 {
                     SetRewardCount(5, 5, 5, 4);
                     StickerPanelAnims.SetTrigger("CollectedAll");
@@ -277,9 +277,9 @@ public class StickerMenu : MonoBehaviour
                 }
                 break;
             case 5:
-                int count5 = 30;
-                TotalStickers.text = PlayerManager.Instance.BigBenStickerCount.ToString() + "/" + count5.ToString();
-                if (count5 == PlayerManager.Instance.BigBenStickerCount)
+                int bigBenTotal = 30;
+                TotalStickers.text = PlayerManager.Instance.BigBenStickerCount.ToString() + "/" + bigBenTotal.ToString();
+                if (bigBenTotal == PlayerManager.Instance.BigBenStickerCount)
                 {
                     SetRewardCount(5, 5, 5, 4);
                     StickerPanelAnims.SetTrigger("CollectedAll");
@@ -292,9 +292,9 @@ public class StickerMenu : MonoBehaviour
                 }
                 break;
             case 6:
-                int count6 = 30;
-                TotalStickers.text = PlayerManager.Instance.TajMahalStickerCount.ToString() + "/" + count6.ToString();
-                if (count6 == PlayerManager.Instance.TajMahalStickerCount)
+                int tajMahalTotal = 30;
+                TotalStickers.text = PlayerManager.Instance.TajMahalStickerCount.ToString() + "/" + tajMahalTotal.ToString();
+                if (tajMahalTotal == PlayerManager.Instance.TajMahalStickerCount)
                 {
                     SetRewardCount(5, 5, 5, 4);
                     StickerPanelAnims.SetTrigger("CollectedAll");
@@ -307,9 +307,9 @@ public class StickerMenu : MonoBehaviour
                 }
                 break;
             case 7:
-                int count7 = 30;
-                TotalStickers.text = PlayerManager.Instance.SOLStickerCount.ToString() + "/" + count7.ToString();
-                if (count7 == PlayerManager.Instance.SOLStickerCount)
+                int solTotal = 30;
+                TotalStickers.text = PlayerManager.Instance.SOLStickerCount.ToString() + "/" + solTotal.ToString();
+                if (solTotal == PlayerManager.Instance.SOLStickerCount)
                 {
                     // The last chapter grants the largest reward: 10 undo, 10 hint and 10 thunder
                     // items.
@@ -619,13 +619,13 @@ public class StickerMenu : MonoBehaviour
         }
     }
 
-    private void CheckIconLock(int currentBuilding)
+    private void CheckIconLock(int lastUnlockedBuilding)
     {
         for (int i = 0; i < 7; i++)
         {
-            // Chapters up to and including currentBuilding show their icon; later chapters show
+            // Chapters up to and including lastUnlockedBuilding show their icon; later chapters show
             // the lock child instead.
-            if (i <= currentBuilding)
+            if (i <= lastUnlockedBuilding)
             {
                 stickerIcon.transform.GetChild(i).GetChild(0).gameObject.SetActive(true);
                 stickerIcon.transform.GetChild(i).GetChild(1).gameObject.SetActive(false);
