@@ -28,7 +28,7 @@ public class Converstion : MonoBehaviour
     /// After a devil message at these indices the send button stays off; CloseVideoAuto re-enables
     /// it once the clip closes.
     /// </summary>
-    int[] videoinMeassage = new int[] { 2 };
+    int[] videoMessages = new int[] { 2 };
 
     public GameObject closeButton;
     bool isDevil;
@@ -89,7 +89,7 @@ public class Converstion : MonoBehaviour
             case 41:
                 messageCount = 18;
                 currentCount = 15;
-                MoveScrollPad((float)-0.9);
+                MoveScrollPad(-0.9f);
                 for (int i = 0; i < currentCount; i++)
                 {
                     messages[i].SetActive(true);
@@ -102,7 +102,7 @@ public class Converstion : MonoBehaviour
             case 61:
                 messageCount = 22;
                 currentCount = 18;
-                MoveScrollPad((float)1.4);
+                MoveScrollPad(1.4f);
                 for (int i = 0; i < currentCount; i++)
                 {
                     messages[i].SetActive(true);
@@ -115,7 +115,7 @@ public class Converstion : MonoBehaviour
             case 91:
                 messageCount = 25;
                 currentCount = 22;
-                MoveScrollPad((float)4.8f);
+                MoveScrollPad(4.8f);
                 for (int i = 0; i < currentCount; i++)
                 {
                     messages[i].SetActive(true);
@@ -128,7 +128,7 @@ public class Converstion : MonoBehaviour
             case 121:
                 messageCount = 29;
                 currentCount = 25;
-                MoveScrollPad((float)6.8);
+                MoveScrollPad(6.8f);
                 for (int i = 0; i < currentCount; i++)
                 {
                     messages[i].SetActive(true);
@@ -200,23 +200,23 @@ public class Converstion : MonoBehaviour
             {
                 if (isInRow)
                 {
-                    StartCoroutine(ScrollTwoDevilMessage(2, (float)1.5));
+                    StartCoroutine(ScrollTwoDevilMessage(2, 1.5f));
                 }
                 else
                 {
-                    StartCoroutine(ScrollDevilMessage(2, (float)0.9));
+                    StartCoroutine(ScrollDevilMessage(2, 0.9f));
                 }
             }
             else
             {
                 if (isInRow)
                 {
-                    StartCoroutine(ScrollTwoGodMessage((float)1.5, 1));
+                    StartCoroutine(ScrollTwoGodMessage(1.5f, 1));
                 }
                 else
                 {
 
-                    StartCoroutine(ScrollGodMessage((float)1.5, (float)0.9));
+                    StartCoroutine(ScrollGodMessage(1.5f, 0.9f));
                 }
             }
         }
@@ -311,10 +311,10 @@ public class Converstion : MonoBehaviour
 
 
         yield return new WaitForSeconds(delay);
-        // Send is re-enabled unless the current message is in videoinMeassage.
-        for (int i = 0; i < videoinMeassage.Length; i++)
+        // Send is re-enabled unless the current message is in videoMessages.
+        for (int i = 0; i < videoMessages.Length; i++)
         {
-            if (currentCount != videoinMeassage[i])
+            if (currentCount != videoMessages[i])
             {
                 sendButton.interactable = true;
                 sendButton.GetComponent<Animator>().SetTrigger(sendButton.animationTriggers.normalTrigger);
