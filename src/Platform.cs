@@ -28,7 +28,7 @@ public class Platform : MonoBehaviour
     PlatformState currentState;
 
     float platformSpeed;
-    Vector2 newPostion;
+    Vector2 newPosition;
     Vector2 fallingPos;
     Quaternion newRotation;
 
@@ -41,7 +41,7 @@ public class Platform : MonoBehaviour
     /// <summary>
     /// Highest valid index of positions, not the count: "3,5,F" gives 2.
     /// </summary>
-    int length; //Length of T1/T2/T3positions
+    int lastIndex;
     /// <summary>
     /// CheckMoves wraps it to -1 before adding, so the order loops back to index 0 after the last
     /// token.
@@ -51,7 +51,7 @@ public class Platform : MonoBehaviour
     public bool isCube, isMummy, firstFall, drop;
     public int movesToWait;
     
-    GameObject obj;
+    GameObject fire;
     GameObject cube, mummy; // For platform with cube ontop
     GameObject line1, line2; // For platform with lines/holes
     GameObject arrow;
@@ -62,7 +62,7 @@ public class Platform : MonoBehaviour
 
     #region Set Platform
 
-    public Vector2 NewPosition { set { newPostion = value; } }
+    public Vector2 NewPosition { set { newPosition = value; } }
 
     public Quaternion NewRotation { set { newRotation = value; } }
 
@@ -79,7 +79,7 @@ public class Platform : MonoBehaviour
 
     #region Set OBJ
 
-    public GameObject Object { set { obj = value; } }
+    public GameObject Object { set { fire = value; } }
 
     public GameObject Cube { set { cube = value; } }
 
@@ -115,7 +115,7 @@ public class Platform : MonoBehaviour
     {
         // Must run before any CheckMoves or ReverseMoves call, since SetMoves reads positions.
         positions = gridOrder.Split(',');
-        length = positions.Length - 1;
+        lastIndex = positions.Length - 1;
         // Loads the first token; nextMove starts at 0 and gets 1 added, so a fresh platform reads
         // index 1 first, not index 0.
         CheckMoves();
@@ -140,12 +140,12 @@ public class Platform : MonoBehaviour
             case PlatformState.Spawn:
                 // Spawn runs 24 units/s faster than a normal move so the drop from the top of the
                 // grid does not lag behind other platforms.
-                transform.position = Vector2.MoveTowards(transform.position, newPostion, (platformSpeed+24) * Time.deltaTime);
+                transform.position = Vector2.MoveTowards(transform.position, newPosition, (platformSpeed+24) * Time.deltaTime);
                 MoveProperties();
                 gameObject.GetComponent<PathDataHandler>().RecordKeyFrames();
                 // MoveTowards lands exactly on the target, so a distance test of zero is reached
                 // rather than overshot.
-                if (Vector2.Distance(transform.position, newPostion) <= 0)
+                if (Vector2.Distance(transform.position, newPosition) <= 0)
                 {
                     AudioManager.Instance.PlaySoundEfx(AudioManager.Instance.LeafDrop, 1.0f);
                     currentState = PlatformState.Stop;
@@ -153,10 +153,10 @@ public class Platform : MonoBehaviour
                 break;
 
             case PlatformState.Move:
-                transform.position = Vector2.MoveTowards(transform.position, newPostion, platformSpeed * Time.deltaTime);
+                transform.position = Vector2.MoveTowards(transform.position, newPosition, platformSpeed * Time.deltaTime);
                 MoveProperties();
                 gameObject.GetComponent<PathDataHandler>().RecordKeyFrames();
-                if (Vector2.Distance(transform.position, newPostion) <= 0)
+                if (Vector2.Distance(transform.position, newPosition) <= 0)
                 {
                     // An all-zero quaternion is assigned here, not Quaternion.identity; rotation
                     // goes through Unity's handling of that value.
@@ -167,10 +167,10 @@ public class Platform : MonoBehaviour
 
             case PlatformState.Fall:
                 // Fall uses a fixed 12 units/s, ignoring platformSpeed.
-                transform.position = Vector2.MoveTowards(transform.position, newPostion, 12 * Time.deltaTime);
+                transform.position = Vector2.MoveTowards(transform.position, newPosition, 12 * Time.deltaTime);
                 MoveProperties();
                 gameObject.GetComponent<PathDataHandler>().RecordKeyFrames();
-                if ( Vector2.Distance (transform.position , newPostion ) <= 0)
+                if ( Vector2.Distance (transform.position , newPosition ) <= 0)
                 {
                     // After reaching the fall spot the platform keeps its x and heads to y = -12
                     // for the crash.
@@ -180,15 +180,15 @@ public class Platform : MonoBehaviour
                 break;
 
             case PlatformState.Drop:
-                transform.position = Vector2.MoveTowards(transform.position, newPostion, platformSpeed * Time.deltaTime);
+                transform.position = Vector2.MoveTowards(transform.position, newPosition, platformSpeed * Time.deltaTime);
                 transform.rotation = Quaternion.Lerp(transform.rotation, newRotation, 5* Time.deltaTime);
                 MoveProperties();
                 gameObject.GetComponent<PathDataHandler>().RecordKeyFrames();
-                if (Vector2.Distance(transform.position, newPostion) <= 0)
+                if (Vector2.Distance(transform.position, newPosition) <= 0)
                 {
                     // Drop ends by loading the next grid position and token, then continues as a
                     // normal Move.
-                    newPostion = GridManager.Instance.GridPositions[nextPos];
+                    newPosition = GridManager.Instance.GridPositions[nextPos];
                     CheckMoves();
                     AudioManager.Instance.PlaySoundEfx(AudioManager.Instance.LeafDrop , 1.0f);
                     currentState = PlatformState.Move;
@@ -248,7 +248,7 @@ public class Platform : MonoBehaviour
     public void CheckMoves()
     {
         // Wraps to -1 so SetMoves(1) reads positions[0] next.
-        if (nextMove == length)
+        if (nextMove == lastIndex)
         {
             nextMove = -1;
             SetMoves(1);
@@ -265,9 +265,9 @@ public class Platform : MonoBehaviour
         //Should move backwards if current is not at 0th element in Move Order or End of Order
         if (nextMove == 0)
         {
-            // At index 0 the reverse step wraps to the end: nextMove becomes length - 1, and
-            // SetMoves(1) reads positions[length].
-            nextMove = length - 1;
+            // At index 0 the reverse step wraps to the end: nextMove becomes lastIndex - 1, and
+            // SetMoves(1) reads positions[lastIndex].
+            nextMove = lastIndex - 1;
             SetMoves(1);
         }
         else
@@ -291,7 +291,7 @@ public class Platform : MonoBehaviour
         {
             if(nextMove == 1)
             {
-                nextMove = length - 1;
+                nextMove = lastIndex - 1;
                 SetMoves(1);
             }
             else
@@ -306,8 +306,8 @@ public class Platform : MonoBehaviour
             // movesToWait wraps to the end of the order instead.
             if (nextMove == 1 + movesToWait)
             {
-                // Example: length 6, movesToWait 2 gives 4, then SetMoves(2) reads index 6.
-                nextMove = (length - (movesToWait));
+                // Example: lastIndex 6, movesToWait 2 gives 4, then SetMoves(2) reads index 6.
+                nextMove = (lastIndex - (movesToWait));
                 SetMoves(movesToWait);
             }
             else
@@ -320,7 +320,7 @@ public class Platform : MonoBehaviour
 
     void SetMoves(int count)
     {
-        // nextMove past length throws IndexOutOfRangeException; callers keep it within 0..length.
+        // nextMove past lastIndex throws IndexOutOfRangeException; callers keep it within 0..lastIndex.
         nextMove = nextMove + count;
         pos = positions[nextMove];
 
@@ -361,12 +361,12 @@ public class Platform : MonoBehaviour
     {
         if(pos != "N")
         {
-            newPostion = GridManager.Instance.GridPositions[nextPos];
+            newPosition = GridManager.Instance.GridPositions[nextPos];
             transform.rotation = new Quaternion(0, 0, 0, 0);
             // Respawns above the grid at y = 13 so the Spawn state slides it down into place.
-            transform.position = new Vector3(newPostion.x ,13); //Set to top of Grid
+            transform.position = new Vector3(newPosition.x ,13); //Set to top of Grid
             // Reassigns the same target already read before the platform was moved.
-            newPostion = GridManager.Instance.GridPositions[nextPos];
+            newPosition = GridManager.Instance.GridPositions[nextPos];
             CheckMoves();
             SetState(PlatformState.Spawn);
         }
@@ -398,10 +398,10 @@ public class Platform : MonoBehaviour
         {
             arrow.transform.position = transform.position;
         }
-        if (obj != null)
+        if (fire != null)
         {
-            obj.transform.position = transform.position;
-            obj.transform.rotation = transform.rotation;
+            fire.transform.position = transform.position;
+            fire.transform.rotation = transform.rotation;
         }
         if (cube != null)
         {
