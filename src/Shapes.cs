@@ -213,9 +213,9 @@ public class Shapes : MonoBehaviour
     #region //CHECK MOVE AVAILABILITY
     //for the first individual cube controller, check for availabilty of that side
     //then move in the direction that is available
-    public void CheckMoveAvailabilty(GameObject g, float swipeAngle, bool isOpposite)
+    public void CheckMoveAvailabilty(GameObject g, float swipeAngle, bool isLeader)
     {
-        if (isOpposite)
+        if (isLeader)
         {
             ShapeManager._instance.shapeToFollow = g;
         }
@@ -481,9 +481,9 @@ public class Shapes : MonoBehaviour
             //IF POSITION OF PORTAL IS EQUAL TO CUBE POSITION,
             //DESTINATION OF CUBE IS POARTAL DESTRINATION
             if (other.CompareTag("Arrow") && Vector2.Distance(other.gameObject.transform.position, this.gameObject.transform.position) < 0.3) {
-                Arrow a = other.GetComponent<Arrow>();
-                if (floor == a.Floor) {
-                    newPos = a.Destination;
+                Arrow arrow = other.GetComponent<Arrow>();
+                if (floor == arrow.Floor) {
+                    newPos = arrow.Destination;
                 }
             }
         }
