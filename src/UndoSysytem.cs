@@ -439,11 +439,11 @@ public class UndoSysytem : MonoBehaviour
     {
         // There is no empty-list check here. With no cubes, CheckCubes finds nothing pending and
         // moves to Reset on the next frame.
-        foreach (GameObject cubes in ShapeManager._instance.CUBE_LIST)
+        foreach (GameObject cube in ShapeManager._instance.CUBE_LIST)
         {
-            PathDataHandler cubeData = cubes.GetComponent<PathDataHandler>();
+            PathDataHandler cubeData = cube.GetComponent<PathDataHandler>();
         
-                if (cubes.activeSelf)
+                if (cube.activeSelf)
                 {
                     cubeData.SetFrames();
                     cubeData.isUndo = true;
@@ -454,10 +454,10 @@ public class UndoSysytem : MonoBehaviour
                                                                                // make sure the enemy is already dead
                 {
                     // A respawned cube gets isUndo and isChecked, and has no wrathAttack check.
-                    cubes.SetActive(true);
+                    cube.SetActive(true);
                     cubeData.isUndo = true;
                     cubeData.SetFrames();
-                    cubes.GetComponent<Shapes>().SetState(Shapes.ShapeState.Respawn);
+                    cube.GetComponent<Shapes>().SetState(Shapes.ShapeState.Respawn);
                     cubeData.isChecked = true;
                 }
 
@@ -470,9 +470,9 @@ public class UndoSysytem : MonoBehaviour
     {
 
         changeState = true;
-        foreach (GameObject cubes in ShapeManager._instance.CUBE_LIST)
+        foreach (GameObject cube in ShapeManager._instance.CUBE_LIST)
         {
-            PathDataHandler cubeData = cubes.GetComponent<PathDataHandler>();
+            PathDataHandler cubeData = cube.GetComponent<PathDataHandler>();
 
             if (cubeData.isUndo == true && cubeData.isChecked == true)
             {
