@@ -37,7 +37,7 @@ public class BatteryManager : MonoBehaviour {
 
 
     double TotalTime;
-    double TimeElapsed;
+    double MinutesLeft;
 
     public GameObject WatchAd;
     public GameObject CoolDownTimeText;
@@ -195,8 +195,7 @@ public class BatteryManager : MonoBehaviour {
             ChargeEndTime = DateTime.Parse(PlayerManager.Instance.EndTime, CultureInfo.InvariantCulture);
 
             TotalTime = ChargeEndTime.Subtract(ChargeStartTime).TotalMinutes;
-            // Holds the minutes left until the end, not the minutes elapsed.
-            TimeElapsed = ChargeEndTime.Subtract(currentTime).TotalMinutes;
+            MinutesLeft = ChargeEndTime.Subtract(currentTime).TotalMinutes;
 
 
             // The window ran out while away, so the battery is refilled.
@@ -220,11 +219,11 @@ public class BatteryManager : MonoBehaviour {
                 {
                     // Each started 7.5 minutes still left costs 5 points. Example: 5.2 min gives
                     // 0.69, ceil 1, so 95; 12 min gives 1.6, ceil 2, so 90.
-                    float percentage = (float)(TimeElapsed / 7.5);
+                    float stepsLeft = (float)(MinutesLeft / 7.5);
 
-                    if (percentage > 0 && PlayerManager.Instance.BatteryTutorial == 1)
+                    if (stepsLeft > 0 && PlayerManager.Instance.BatteryTutorial == 1)
                     {
-                        PlayerManager.Instance.BatteryLife = 100 - (5 * Mathf.CeilToInt(percentage));
+                        PlayerManager.Instance.BatteryLife = 100 - (5 * Mathf.CeilToInt(stepsLeft));
                         LifeSystem.Instance.UpdateBattreyUI();
                     }
                     PlayerManager.Instance.GameStart = 1;
@@ -363,9 +362,9 @@ public class BatteryManager : MonoBehaviour {
 
 
     //CD charging time
-    public string GetRemainingTime(double x)
+    public string GetRemainingTime(double milliseconds)
     {
-        TimeSpan t = TimeSpan.FromMilliseconds(x);
+        TimeSpan t = TimeSpan.FromMilliseconds(milliseconds);
         // Days are dropped. Example: 90,500 ms shows "00:01:30".
         Timeformat = string.Format("{0:D2}:{1:D2}:{2:D2}", 
             t.Hours, 
@@ -375,9 +374,9 @@ public class BatteryManager : MonoBehaviour {
     }
 
     //cooldowntime 
-    public string GetRemainingTime2(double x)
+    public string GetRemainingTime2(double milliseconds)
     {
-        TimeSpan t = TimeSpan.FromMilliseconds(x);
+        TimeSpan t = TimeSpan.FromMilliseconds(milliseconds);
         // Hours are dropped, which the one-minute cooldown never reaches. Example: 45,000 ms shows
         // "00:45".
         Timeformat = string.Format("{0:D2}:{1:D2}",
@@ -395,7 +394,7 @@ public class BatteryManager : MonoBehaviour {
         updateTime();
 
 
-        TimeElapsed = ChargeEndTime.Subtract(currentTime).TotalMinutes;
+        MinutesLeft = ChargeEndTime.Subtract(currentTime).TotalMinutes;
 
 
         // deltaTime is in seconds; tcounter is in milliseconds.
@@ -403,12 +402,12 @@ public class BatteryManager : MonoBehaviour {
 
         // count plus the one-second ResetCount invoke limits the battery recalculation to at most
         // once per second.
-        if (TimeElapsed != 0 && count == 0 ) {
-			float percentage = (float)(TimeElapsed /7.5);
+        if (MinutesLeft != 0 && count == 0 ) {
+			float stepsLeft = (float)(MinutesLeft /7.5);
 
-            if (percentage > 0 && PlayerManager.Instance.BatteryTutorial == 1)
+            if (stepsLeft > 0 && PlayerManager.Instance.BatteryTutorial == 1)
             {
-				PlayerManager.Instance.BatteryLife = 100 - (5 * Mathf.CeilToInt(percentage));
+				PlayerManager.Instance.BatteryLife = 100 - (5 * Mathf.CeilToInt(stepsLeft));
 				LifeSystem.Instance.UpdateBattreyUI();
 			}
 
