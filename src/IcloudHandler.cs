@@ -161,19 +161,19 @@ public class ICloudHandler : MonoBehaviour
             // Time keys are read as strings; their format is whatever PlayerManager wrote into
             // them.
             case "StartTime":
-                PlayerManager.Instance.StartTime = (string)NPBinding.CloudServices.GetString(_changedKey);
+                PlayerManager.Instance.StartTime = NPBinding.CloudServices.GetString(_changedKey);
                 break;
             case "EndTime":
-                PlayerManager.Instance.EndTime = (string)NPBinding.CloudServices.GetString(_changedKey);
+                PlayerManager.Instance.EndTime = NPBinding.CloudServices.GetString(_changedKey);
                 break;
             case "TimeNoted":
                 PlayerManager.Instance.TimeNoted = (int)NPBinding.CloudServices.GetLong(_changedKey);
                 break;
             case "GiftStartTime":
-                PlayerManager.Instance.GiftStartTime = (string)NPBinding.CloudServices.GetString(_changedKey);
+                PlayerManager.Instance.GiftStartTime = NPBinding.CloudServices.GetString(_changedKey);
                 break;
             case "GiftEndTime":
-                PlayerManager.Instance.GiftEndTime = (string)NPBinding.CloudServices.GetString(_changedKey);
+                PlayerManager.Instance.GiftEndTime = NPBinding.CloudServices.GetString(_changedKey);
                 break;
             case "GiftTimeNoted":
                 PlayerManager.Instance.GiftTimeNoted = (int)NPBinding.CloudServices.GetLong(_changedKey);
