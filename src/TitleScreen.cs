@@ -20,7 +20,7 @@ public class TitleScreen : MonoBehaviour
 		Interaction
 	}
 
-	float timeRemaing;
+	float timeRemaining;
 	bool internetOn;
 
 
@@ -72,7 +72,7 @@ public class TitleScreen : MonoBehaviour
 			case IntroState.Logo:
 				// The logo stays up for 2s. Other intro states set no timer, so their countdown
 				// starts at 0 and only the Logo check in Update uses it.
-				timeRemaing = 2f;
+				timeRemaining = 2f;
 				break;
 			case IntroState.Title:
 				break;
@@ -93,13 +93,13 @@ public class TitleScreen : MonoBehaviour
 
 	void Update()
 	{
-		timeRemaing -= Time.deltaTime;
+		timeRemaining -= Time.deltaTime;
 
 		// After the logo time, if IcloudSettings is 0 and the device is online, the scene waits
 		// until ICloudHandler.cloudSynced becomes true. This is rechecked every frame, so the
 		// switch happens on the frame sync completes. When offline, or when IcloudSettings is
 		// non-zero, it switches at once.
-		if (timeRemaing <= 0f && currentIntro == IntroState.Logo)
+		if (timeRemaining <= 0f && currentIntro == IntroState.Logo)
 		{
             MainManager.instance.LoadingScreen(true);
             if (PlayerManager.Instance.IcloudSettings == 0)
