@@ -11,7 +11,7 @@ public class Story : MonoBehaviour
 	/// cutscene, so a level with no cutscene never advances from here.
 	/// </summary>
 	private bool timer;
-	float timeRemaing = 2f;
+	float timeRemaining = 2f;
 
 	public GameObject Story1;
     public GameObject Story2;
@@ -32,11 +32,11 @@ public class Story : MonoBehaviour
 	private void Update()
 	{
         if (timer)
-            timeRemaing -= Time.deltaTime;
+            timeRemaining -= Time.deltaTime;
 
 		// timer is checked as well, so CheckStory fires once when the time runs out and not on
 		// every later frame.
-		if (timeRemaing <= 0f && timer)
+		if (timeRemaining <= 0f && timer)
 		{
 			CheckStory();
 			timer = false;
@@ -72,7 +72,7 @@ public class Story : MonoBehaviour
         {
             if (StoryManager.instance.CurrentStory == StoryManager.StoryState.Nothing)
             {
-                timeRemaing = 30f;
+                timeRemaining = 30f;
                 timer = true;
                 Story1.SetActive(true);
                 AudioManager.Instance.PlaySoundEfx(AudioManager.Instance.IntroSfx);
@@ -83,7 +83,7 @@ public class Story : MonoBehaviour
             else if (StoryManager.instance.CurrentStory == StoryManager.StoryState.Intro1)
             {
                 HouseDestruction.SetActive(true);
-                timeRemaing = 6f;
+                timeRemaining = 6f;
                 timer = true;
                 AudioManager.Instance.PlaySoundEfx(AudioManager.Instance.Intro2Sfx);
                 StoryManager.instance.CurrentStory = StoryManager.StoryState.Intro2;
@@ -92,7 +92,7 @@ public class Story : MonoBehaviour
         else if(LevelManager.instance.currentLevel == 11 && PlayerManager.Instance.StorySkip2 == 0 || LevelManager.instance.currentLevel == 152)
         {
             // Seconds before CheckStory moves on. Each chapter branch sets its own value.
-            timeRemaing = 11f;
+            timeRemaining = 11f;
             timer = true;
             Story2.SetActive(true);
             // Chapters 2-7 all reuse the Story2 object. The animator trigger picks which chapter
@@ -104,7 +104,7 @@ public class Story : MonoBehaviour
         }
         else if (LevelManager.instance.currentLevel == 25 && PlayerManager.Instance.StorySkip3 == 0 || LevelManager.instance.currentLevel == 153)
         {
-            timeRemaing = 15f;
+            timeRemaining = 15f;
             timer = true;
             Story2.SetActive(true);
             storyTransition.SetTrigger("Story3");
@@ -113,7 +113,7 @@ public class Story : MonoBehaviour
         }
         else if (LevelManager.instance.currentLevel == 41 && PlayerManager.Instance.StorySkip4 == 0 || LevelManager.instance.currentLevel == 154)
         {
-            timeRemaing = 12f;
+            timeRemaining = 12f;
             timer = true;
             Story2.SetActive(true);
             storyTransition.SetTrigger("Story4");
@@ -122,7 +122,7 @@ public class Story : MonoBehaviour
         }
         else if (LevelManager.instance.currentLevel == 61 && PlayerManager.Instance.StorySkip5 == 0 || LevelManager.instance.currentLevel == 155)
         {
-            timeRemaing = 8.5f;
+            timeRemaining = 8.5f;
             timer = true;
             Story2.SetActive(true);
             storyTransition.SetTrigger("Story5");
@@ -131,7 +131,7 @@ public class Story : MonoBehaviour
         }
         else if (LevelManager.instance.currentLevel == 91 && PlayerManager.Instance.StorySkip6 == 0 || LevelManager.instance.currentLevel == 156)
         {
-            timeRemaing = 9f;
+            timeRemaining = 9f;
             timer = true;
             Story2.SetActive(true);
             storyTransition.SetTrigger("Story6");
@@ -140,7 +140,7 @@ public class Story : MonoBehaviour
         }
         else if (LevelManager.instance.currentLevel == 121 && PlayerManager.Instance.StorySkip7 == 0 || LevelManager.instance.currentLevel == 157)
         {
-            timeRemaing = 16f;
+            timeRemaining = 16f;
             timer = true;
             Story2.SetActive(true);
             storyTransition.SetTrigger("Story7");
@@ -151,7 +151,7 @@ public class Story : MonoBehaviour
         else if (LevelManager.instance.currentLevel == 151)
         {
             // Level 151 plays the ending, which has no skip flag and runs for 37s.
-            timeRemaing = 37f;
+            timeRemaining = 37f;
             timer = true;
             StoryEnd.SetActive(true);
             // The background music is stopped so the ending sound plays alone. The End case in
