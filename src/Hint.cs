@@ -163,14 +163,14 @@ public class Hint : MonoBehaviour
     }
     void CheckHint()
     {
-        string str = ShapeManager._instance.directionMoved;
-        string[] values = new string[move]; 
+        string history = ShapeManager._instance.directionMoved;
+        string[] swipes = new string[move]; 
         // directionMoved is a comma-separated history of swipes. Any mismatch up to the current
         // move means the player left the scripted path.
-        values = str.Split(',');
+        swipes = history.Split(',');
         for(int i=0; i<move; i++)
         {
-            if (directions[i] != values[i])
+            if (directions[i] != swipes[i])
             {
                 restart = true;
             }
