@@ -17,7 +17,7 @@ public class Kraken : Enemy
     public string gridOrder;
     string[] positions;
     string pos;
-    private int length;
+    private int lastIndex;
     int nextPos;
     int nextMove;
     private Vector2[] gridPositions;
@@ -78,15 +78,15 @@ public class Kraken : Enemy
     }
 
     /// <summary>
-    /// CheckMoves must run after positions and length are set, since it indexes positions.
+    /// CheckMoves must run after positions and lastIndex are set, since it indexes positions.
     /// </summary>
     private void Start()
     {
         krakenAnim = transform.GetComponent<Animator>();
         krakenAnim.SetTrigger("isStart");
         positions = gridOrder.Split(',');
-        // length is the last valid index, e.g. "0,2,1" gives 2.
-        length = positions.Length - 1;
+        // lastIndex is the last valid index, e.g. "0,2,1" gives 2.
+        lastIndex = positions.Length - 1;
         CheckMoves();
         SetGridPos();
         CheckScale(this.gameObject.transform.GetChild(0).localScale.x);
@@ -134,7 +134,7 @@ public class Kraken : Enemy
     /// </summary>
     void CheckMoves()
     {     
-        if (nextMove == length)
+        if (nextMove == lastIndex)
         {
             nextMove = -1;
             SetMoves(1);
@@ -146,13 +146,13 @@ public class Kraken : Enemy
     }
 
     /// <summary>
-    /// Steps back one: subtracting 2 and adding 1 nets -1; from index 0 it wraps to length.
+    /// Steps back one: subtracting 2 and adding 1 nets -1; from index 0 it wraps to lastIndex.
     /// </summary>
     public void ReverseMoves()
     {
         if (nextMove == 0)
         {
-            nextMove = length - 1;
+            nextMove = lastIndex - 1;
             SetMoves(1);
         }
         else
