@@ -189,20 +189,20 @@ public class PathDataHandler : MonoBehaviour {
 
     void RestorePositions()
     {
-        int index = positions.Count - 1;
-        int index2 = positions.Count - 2;
+        int lastIndex = positions.Count - 1;
+        int previousIndex = positions.Count - 2;
         
         // The first recorded position is never removed, so the object can always return to its
         // start.
-        if(index2 >= 0)
+        if(previousIndex >= 0)
         {
-            currentPosition = positions[index].positions;
-            previousPosition = positions[index2].positions;
+            currentPosition = positions[lastIndex].positions;
+            previousPosition = positions[previousIndex].positions;
 
-            currentRotation = positions[index].rotation;
-            previousRotation = positions[index2].rotation;
+            currentRotation = positions[lastIndex].rotation;
+            previousRotation = positions[previousIndex].rotation;
 
-            positions.RemoveAt(index);
+            positions.RemoveAt(lastIndex);
         }
       
     }
