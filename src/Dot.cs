@@ -12,7 +12,7 @@ public class Dot : MonoBehaviour {
     /// Shared registry of every Dot alive, used to switch move checks on or off for all of them at
     /// once.
     /// </summary>
-    static List<Dot> dotManagers;
+    static List<Dot> allDots;
 
 	bool CheckMoves ;
 	#endregion
@@ -22,12 +22,12 @@ public class Dot : MonoBehaviour {
 	protected void Awake ()
 	{
 		// Created by the first Dot; OnDestroy sets it back to null when the last one is removed.
-		if (dotManagers == null)
+		if (allDots == null)
         {
-            dotManagers = new List<Dot>();
+            allDots = new List<Dot>();
         }
 
-        dotManagers.Add(this);
+        allDots.Add(this);
         isMummy = false;
         floor = 0;
         CheckMoves = true;
@@ -52,10 +52,10 @@ public class Dot : MonoBehaviour {
 
     protected void OnDestroy()
     {
-        dotManagers.Remove(this);
-        if (dotManagers.Count == 0)
+        allDots.Remove(this);
+        if (allDots.Count == 0)
         {
-            dotManagers = null;
+            allDots = null;
         }
     }
 
@@ -67,11 +67,11 @@ public class Dot : MonoBehaviour {
 	/// </summary>
 	public static Dot DisableMovesChecking()
     {
-        foreach (Dot gridManager in dotManagers)
+        foreach (Dot dot in allDots)
         {
-            if (gridManager.gameObject.activeSelf)
+            if (dot.gameObject.activeSelf)
             {
-                gridManager.CheckMoves = false;
+                dot.CheckMoves = false;
             }
         }
 
@@ -81,11 +81,11 @@ public class Dot : MonoBehaviour {
 
     public static Dot EnableMovesChecking()
     {
-        foreach (Dot gridManager in dotManagers)
+        foreach (Dot dot in allDots)
         {
-            if (gridManager.gameObject.activeSelf)
+            if (dot.gameObject.activeSelf)
             {
-                gridManager.CheckMoves = true;
+                dot.CheckMoves = true;
             }
         }
 
