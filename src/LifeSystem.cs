@@ -16,7 +16,7 @@ public class LifeSystem : MonoBehaviour
     private float currentTime;
     private bool moving;
     private float timeToMove = 0.1f;
-    private float decreasRate = 5;
+    private float decreaseRate = 5;
 
     void Start()
     {
@@ -79,7 +79,7 @@ public class LifeSystem : MonoBehaviour
     {
         if (PlayerManager.Instance.InfiniteCharge == 0 && PlayerManager.Instance.BatteryLife > 0)
         {
-             PlayerManager.Instance.BatteryLife -= decreasRate;
+             PlayerManager.Instance.BatteryLife -= decreaseRate;
             moving = true;
 
             // When TimeNoted is 1 the refill end time is moved to reflect the drain.
