@@ -11,7 +11,7 @@ public class RewardSystem : MonoBehaviour
     public GameObject shopMenu, CardsMenu, Confetti;
     public Animator cardsAnim;
 
-    bool isOpend, isUndo, isEye, isThunder;
+    bool isOpened, isUndo, isEye, isThunder;
 
     List<int> CardList = new List<int>();
 
@@ -71,7 +71,7 @@ public class RewardSystem : MonoBehaviour
     {
         // Closing only works once a card has been opened, so the reward is given exactly once per
         // round.
-        if (isOpend)
+        if (isOpened)
         {
             UpdatePowerUP();
             CardsMenu.SetActive(false);
@@ -87,7 +87,7 @@ public class RewardSystem : MonoBehaviour
     {
         CardList.Clear();
         ClearCards();
-        isOpend = false;
+        isOpened = false;
         isUndo = false;
         isEye = false;
         isThunder = false;
@@ -95,12 +95,12 @@ public class RewardSystem : MonoBehaviour
 
     public void OpenCard(int card)
     {
-        if (!isOpend)
+        if (!isOpened)
         {
             AudioManager.Instance.PlaySoundEfx(AudioManager.Instance.click2);
             cardsAnim.SetTrigger("Card" + card);
             SocialManager.instance.ReportAchievement(GPGSIds.achievement_watch_ad_5_times);
-            isOpend = true;
+            isOpened = true;
             Confetti.SetActive(true);
             AudioManager.Instance.PlaySoundEfx(AudioManager.Instance.reward2);
         }
