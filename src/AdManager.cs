@@ -222,7 +222,7 @@ class InterstitialAdCallbacks : IInterstitialAdListener
     public event System.Action OnInterstitialClose = delegate { };
     public event System.Action OnInterstitialOpen = delegate { };
  
-    public void onInterstitialLoaded(bool isParche) { }
+    public void onInterstitialLoaded(bool isPrecache) { }
     public void onInterstitialFailedToLoad()
     {
         OnInterstitialClose();
