@@ -65,7 +65,7 @@ public class Wrath : MonoBehaviour
 		}
 	}
 
-	private void CheckEnemy(bool IsEnemy, List<GameObject> EnemyList, int Child, bool GameObjectEnalbe, bool AnimationEnable)
+	private void CheckEnemy(bool IsEnemy, List<GameObject> EnemyList, int Child, bool GameObjectEnable, bool AnimationEnable)
 	{
 		// Lists are only walked when that enemy type is present.
 		if (IsEnemy)
@@ -76,12 +76,12 @@ public class Wrath : MonoBehaviour
 				// index is applied there. This is a reference check against the manager's list.
 				if (EnemyList != PlatformManager.Instance.KRAKEN_LIST)
 				{
-					enemy.transform.GetChild(Child).gameObject.SetActive(GameObjectEnalbe);
+					enemy.transform.GetChild(Child).gameObject.SetActive(GameObjectEnable);
 					enemy.GetComponent<Animator>().SetBool("isThunder", AnimationEnable);
 				}
 				else
 				{
-					enemy.transform.GetChild(0).GetChild(Child).gameObject.SetActive(GameObjectEnalbe);
+					enemy.transform.GetChild(0).GetChild(Child).gameObject.SetActive(GameObjectEnable);
 					enemy.GetComponent<Animator>().SetBool("isThunder", AnimationEnable);
 				}
 			}
@@ -113,45 +113,45 @@ public class Wrath : MonoBehaviour
 		}
 	}
 
-	IEnumerator DestroyFire(GameObject Enmey, float Time)
+	IEnumerator DestroyFire(GameObject enemy, float Time)
 	{
-		Enmey.GetComponentInParent<Animator>().SetTrigger("ThunderStrike");
+		enemy.GetComponentInParent<Animator>().SetTrigger("ThunderStrike");
 		// wrathAttack is set only after the strike animation, just before the destroy call, so
 		// that call can see it.
 		yield return new WaitForSeconds(Time);
-		Enmey.GetComponentInParent<Fire>().wrathAttack = true;
-		Enmey.GetComponentInParent<Fire>().DestroyFire();
+		enemy.GetComponentInParent<Fire>().wrathAttack = true;
+		enemy.GetComponentInParent<Fire>().DestroyFire();
 		// Clears highlights on the remaining enemies and restores the power-up buttons once the
 		// strike finishes.
 		EnableWrathMode(false);
 	}
 
-	IEnumerator DestroyMummy(GameObject Enmey, float Time)
+	IEnumerator DestroyMummy(GameObject enemy, float Time)
 	{
-		Enmey.GetComponentInParent<Animator>().SetTrigger("ThunderStrike");
+		enemy.GetComponentInParent<Animator>().SetTrigger("ThunderStrike");
 		yield return new WaitForSeconds(Time);
-		Enmey.GetComponentInParent<Shapes>().wrathAttack = true;
-		Enmey.GetComponentInParent<Shapes>().SetState(Shapes.ShapeState.Destroy);
+		enemy.GetComponentInParent<Shapes>().wrathAttack = true;
+		enemy.GetComponentInParent<Shapes>().SetState(Shapes.ShapeState.Destroy);
 		EnableWrathMode(false);
         SocialManager.instance.ReportAchievement("YOUR_ACHIEVEMENT_ID_WORLD_WAR");
     }
 
-	IEnumerator DestroyZombie(GameObject Enmey, float Time)
+	IEnumerator DestroyZombie(GameObject enemy, float Time)
 	{
-		Enmey.GetComponentInParent<Animator>().SetTrigger("ThunderStrike");
+		enemy.GetComponentInParent<Animator>().SetTrigger("ThunderStrike");
 		yield return new WaitForSeconds(Time);
-		Enmey.GetComponentInParent<Zombie>().wrathAttack = true;
-		Enmey.GetComponentInParent<Zombie>().SetState(Enemy.EnemyState.Destroy);
+		enemy.GetComponentInParent<Zombie>().wrathAttack = true;
+		enemy.GetComponentInParent<Zombie>().SetState(Enemy.EnemyState.Destroy);
 		EnableWrathMode(false);
 		SocialManager.instance.ReportAchievement("YOUR_ACHIEVEMENT_ID_ZOMBIE_DESTROYER");
 	}
 
-	IEnumerator DestroyKraken(GameObject Enmey, float Time)
+	IEnumerator DestroyKraken(GameObject enemy, float Time)
 	{
-		Enmey.GetComponentInParent<Animator>().SetTrigger("ThunderStrike");
+		enemy.GetComponentInParent<Animator>().SetTrigger("ThunderStrike");
 		yield return new WaitForSeconds(Time);
-		Enmey.GetComponentInParent<Kraken>().wrathAttack = true;
-		Enmey.GetComponentInParent<Kraken>().SetState(Enemy.EnemyState.Destroy);
+		enemy.GetComponentInParent<Kraken>().wrathAttack = true;
+		enemy.GetComponentInParent<Kraken>().SetState(Enemy.EnemyState.Destroy);
 		EnableWrathMode(false);
 		SocialManager.instance.ReportAchievement("YOUR_ACHIEVEMENT_ID_TENTACLE_TERROR");
 	}
