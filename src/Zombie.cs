@@ -15,7 +15,7 @@ public class Zombie : Enemy
 
 	private string turn;
 
-	private int length;
+	private int lastIndex;
 	private int nextPos;
 	private int nextMove;
 
@@ -26,7 +26,7 @@ public class Zombie : Enemy
 		positions = gridOrder.Split(new[] { ',' });
 		turns = TurnOrder.Split(new[] { ',' });
 		// Holds the last valid index, not the count; "4,7,9" gives 2.
-		length = positions.Length - 1;
+		lastIndex = positions.Length - 1;
 		// Index 0 is skipped here, so the first move goes to positions[1]. The route later wraps
 		// from the last index back to 0.
 		CheckMoves();
@@ -45,7 +45,7 @@ public class Zombie : Enemy
 
 	private void CheckMoves()
 	{
-		if (nextMove == length)
+		if (nextMove == lastIndex)
 		{
 			nextMove = -1;
 			SetMoves(1);
@@ -62,7 +62,7 @@ public class Zombie : Enemy
 	{
 		if (nextMove == 0)
 		{
-			nextMove = length - 1;
+			nextMove = lastIndex - 1;
 			SetMoves(1);
 		}
 		else
