@@ -46,7 +46,7 @@ public class NotificationManager : MonoBehaviour {
 
     public void RequestPermission()
     {
-        StartCoroutine(DelayPermissiom());
+        StartCoroutine(DelayPermission());
     }
 
     public void RequestReview()
@@ -57,7 +57,7 @@ public class NotificationManager : MonoBehaviour {
     /// <summary>
     /// Short delay before permission is recorded and the reminder is scheduled.
     /// </summary>
-    IEnumerator DelayPermissiom()
+    IEnumerator DelayPermission()
     {
         yield return new WaitForSeconds(0.8f);
 
@@ -99,7 +99,7 @@ public class NotificationManager : MonoBehaviour {
     /// <summary>
     /// The fire date is an absolute time, not a delay in seconds.
     /// </summary>
-    private CrossPlatformNotification CreateNotification(DateTime _fireAfterSec, eNotificationRepeatInterval _repeatInterval)
+    private CrossPlatformNotification CreateNotification(DateTime _fireDate, eNotificationRepeatInterval _repeatInterval)
     {
  
         CrossPlatformNotification.AndroidSpecificProperties notification_raw_data = new CrossPlatformNotification.AndroidSpecificProperties();
@@ -110,7 +110,7 @@ public class NotificationManager : MonoBehaviour {
         CrossPlatformNotification _notification = new CrossPlatformNotification();
 
         _notification.AlertBody		= "God's device is fully charged";
-        _notification.FireDate		= _fireAfterSec;			
+        _notification.FireDate		= _fireDate;			
         _notification.RepeatInterval	= _repeatInterval;
         _notification.AndroidProperties = notification_raw_data;
 
