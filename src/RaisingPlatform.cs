@@ -74,14 +74,12 @@ public class RaisingPlatform : Platform {
                 floor = 0;
                 break;
             case "D":
-                Vector2 newGroundLevel = new Vector2(gameObject.transform.position.x, gameObject.transform.position.y - raisingPoint);
-                NewPosition = newGroundLevel;
+                NewPosition = new Vector2(gameObject.transform.position.x, gameObject.transform.position.y - raisingPoint);
                 SetState(PlatformState.Move);
                 floor -= 1;
                 break;
             case "U":
-                Vector2 oldGroundLevel = new Vector2(gameObject.transform.position.x, gameObject.transform.position.y + raisingPoint);
-                NewPosition = oldGroundLevel;
+                NewPosition = new Vector2(gameObject.transform.position.x, gameObject.transform.position.y + raisingPoint);
                 SetState(PlatformState.Move);
                 floor += 1;
                 break;
