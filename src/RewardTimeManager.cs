@@ -114,9 +114,9 @@ public class RewardTimeManager : MonoBehaviour
         }
     }
 
-    public string GetRemainingTime(double x)
+    public string GetRemainingTime(double milliseconds)
     {
-        TimeSpan span = TimeSpan.FromMilliseconds(x);
+        TimeSpan span = TimeSpan.FromMilliseconds(milliseconds);
         // Days are dropped; the 6-hour wait fits within one day.
         Timeformat = string.Format("{0:D2}:{1:D2}:{2:D2}", span.Hours, span.Minutes, span.Seconds);
         return Timeformat;
@@ -137,16 +137,16 @@ public class RewardTimeManager : MonoBehaviour
         }
     }
 
-    private void enableButton(string x)
+    private void enableButton(string text)
     {
         timerButton.interactable = true;
-        timeLabel.text = x;
+        timeLabel.text = text;
     }
 
-    private void disableButton(string x)
+    private void disableButton(string text)
     {
         timerButton.interactable = false;
-        timeLabel.text = x;
+        timeLabel.text = text;
     }
 
     void OnApplicationPause(bool pauseStatus)
