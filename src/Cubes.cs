@@ -175,10 +175,10 @@ public class Cubes : Shapes
     /// </summary>
     public void ChangeSmokeColour()
     {
-        Color objColor = gameObject.transform.GetChild(4).GetComponent<SpriteRenderer>().color;
+        Color cubeColor = gameObject.transform.GetChild(4).GetComponent<SpriteRenderer>().color;
         for(int i=0; i<6; i++)
         {
-            gameObject.transform.GetChild(5).GetChild(2).GetChild(i).GetComponent<SpriteRenderer>().color = objColor;
+            gameObject.transform.GetChild(5).GetChild(2).GetChild(i).GetComponent<SpriteRenderer>().color = cubeColor;
         }
     }
     IEnumerator AnimateJoin()
