@@ -332,8 +332,8 @@ public class PlatformManager : MonoBehaviour
                     platformStop = false;
                 }
 
-                // A state equal to 0 also counts as still moving, besides the named Move state.
-                if (platform.GetComponent<MovingPlatform>().GetState() == 0)
+                // Idle also counts as still moving, besides the named Move state.
+                if (platform.GetComponent<MovingPlatform>().GetState() == Platform.PlatformState.Idle)
                 {
                     platformStop = false;
                 }
@@ -345,7 +345,7 @@ public class PlatformManager : MonoBehaviour
                     platformStop = false;
                 }
 
-                if (platform.GetComponent<RaisingPlatform>().GetState() == 0)
+                if (platform.GetComponent<RaisingPlatform>().GetState() == Platform.PlatformState.Idle)
                 {
                     platformStop = false;
                 }
@@ -374,7 +374,7 @@ public class PlatformManager : MonoBehaviour
                     platformStop = false;
                 }
 
-                if (platform.GetComponent<FallsPlatform>().GetState() == 0)
+                if (platform.GetComponent<FallsPlatform>().GetState() == Platform.PlatformState.Idle)
                 {
                     platformStop = false;
                 }
@@ -393,7 +393,7 @@ public class PlatformManager : MonoBehaviour
                     platformStop = false;
                 }
 
-                if (kraken.GetComponent<Kraken>().GetState() == 0)
+                if (kraken.GetComponent<Kraken>().GetState() == Enemy.EnemyState.Idle)
                 {
                     platformStop = false;
                 }
@@ -406,7 +406,7 @@ public class PlatformManager : MonoBehaviour
                     platformStop = false;
                 }
 
-                if (zombie.GetComponent<Zombie>().GetState() == 0)
+                if (zombie.GetComponent<Zombie>().GetState() == Enemy.EnemyState.Idle)
                 {
                     platformStop = false;
                 }
