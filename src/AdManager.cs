@@ -80,8 +80,8 @@ public class AdManager : MonoBehaviour
         Appodeal.initialize(appKey, Appodeal.REWARDED_VIDEO | Appodeal.INTERSTITIAL);
 
         VideoAdCallbacks videoCallbacks = new VideoAdCallbacks();
-        videoCallbacks.OnVideoAdShown += OnVideoAdShown;
-        videoCallbacks.OnVideoAdLoad += OnVideoAdLoad;
+        videoCallbacks.OnVideoAdWatched += OnVideoAdWatched;
+        videoCallbacks.OnVideoAdOpen += OnVideoAdOpen;
         videoCallbacks.OnVideoAdClosed += OnVideoAdClosed;
 
         InterstitialAdCallbacks interstitialAdCallbacks = new InterstitialAdCallbacks();
@@ -97,7 +97,7 @@ public class AdManager : MonoBehaviour
     /// is granted; both turn and retry counters reset so an interstitial does not follow right
     /// after.
     /// </summary>
-    void OnVideoAdShown()
+    void OnVideoAdWatched()
     {
         AudioManager.Instance.MuteBGM(PlayerManager.Instance.MusicSettings != 0);
         AudioManager.Instance.MuteSFX(PlayerManager.Instance.SoundSettings != 0);
@@ -121,7 +121,7 @@ public class AdManager : MonoBehaviour
     /// <summary>
     /// Wired to the SDK's shown callback, so sound is muted while the video plays.
     /// </summary>
-    void OnVideoAdLoad()
+    void OnVideoAdOpen()
     {
         AudioManager.Instance.MuteBGM(true);
         AudioManager.Instance.MuteSFX(true);
@@ -176,16 +176,15 @@ public class AdManager : MonoBehaviour
     }
 }
 /// <summary>
-/// Adapts the SDK rewarded-video listener to three events; the event names do not match the SDK
-/// moments that raise them.
+/// Adapts the SDK rewarded-video listener to three events.
 /// </summary>
 class VideoAdCallbacks : IRewardedVideoAdListener
 {
     /// <summary>
     /// Empty delegates let the events be raised without null checks when nothing is subscribed.
     /// </summary>
-    public event System.Action OnVideoAdShown = delegate { };
-    public event System.Action OnVideoAdLoad = delegate { };
+    public event System.Action OnVideoAdWatched = delegate { };
+    public event System.Action OnVideoAdOpen = delegate { };
     public event System.Action OnVideoAdClosed = delegate { };
     public void onRewardedVideoLoaded() { }
     public void onRewardedVideoFailedToLoad()
@@ -194,17 +193,17 @@ class VideoAdCallbacks : IRewardedVideoAdListener
     }
     public void onRewardedVideoShown()
     {
-        OnVideoAdLoad();
+        OnVideoAdOpen();
     }
     /// <summary>
-    /// Only a video watched to the end raises OnVideoAdShown; a skipped video raises
+    /// Only a video watched to the end raises OnVideoAdWatched; a skipped video raises
     /// OnVideoAdClosed, which gives the sound back.
     /// </summary>
     public void onRewardedVideoClosed(bool isFinished)
     {
         if (isFinished)
         {
-            OnVideoAdShown();
+            OnVideoAdWatched();
         }
         else
         {
